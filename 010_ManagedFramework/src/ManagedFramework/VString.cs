@@ -1,0 +1,5 @@
+using CSharpFramework;
+
+namespace ManagedFramework
+{
+}
