@@ -188,13 +188,22 @@ namespace GLES2ShaderProcessor
                 BinaryData.AddRange(BitConverter.GetBytes(KVP.Value));
             }
 
-            // This retries the write on IOException until it succeeds, the same way the read does.
+            // This retries the writes on IOException until they succeed, the same way the read does.
             while (true)
             {
                 try
                 {
+                    File.WriteAllLines(_ShaderFileName, _Lines);
                     File.WriteAllBytes(_OutputFileName, BinaryData.ToArray());
                     break;
+                }
+                catch (FileNotFoundException)
+                {
+                    throw;
+                }
+                catch (DirectoryNotFoundException)
+                {
+                    throw;
                 }
                 catch (IOException)
                 {
