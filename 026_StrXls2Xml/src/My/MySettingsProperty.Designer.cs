@@ -4,9 +4,9 @@ namespace StrXls2Xml.My {
     [Microsoft.VisualBasic.CompilerServices.StandardModule]
     internal sealed class MySettingsProperty {
         [System.ComponentModel.Design.HelpKeyword("My.Settings")]
-        internal static StrXls2Xml.My.MySettings Settings {
+        internal static global::StrXls2Xml.My.MySettings Settings {
             get {
-                return ((StrXls2Xml.My.MySettings)(StrXls2Xml.My.MySettings.Default));
+                return ((global::StrXls2Xml.My.MySettings)(global::StrXls2Xml.My.MySettings.Default));
             }
         }
     }

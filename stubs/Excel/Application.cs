@@ -1,0 +1,14 @@
+// Stand-in for Excel reached through COM: the application object that Interaction.CreateObject("Excel.Application") finds.
+using System.Runtime.InteropServices;
+
+namespace Microsoft.Office.Interop.Excel {
+	/// The one running Excel; its workbooks are opened and created through NPOI.
+	[ProgId("Excel.Application")]
+	public class Application {
+		private readonly Workbooks _workbooks = new Workbooks();
+
+		public Workbooks Workbooks {
+			get { return _workbooks; }
+		}
+	}
+}
