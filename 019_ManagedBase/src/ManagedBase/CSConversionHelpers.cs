@@ -5,5 +5,15 @@ namespace ManagedBase
 	////////////////////////////////////////////////////////////////////////////////////////
     public unsafe class CSConversionHelpers
     {
+		////////////////////////////////////////////////////////////////////////////////////////
+		// Function: ReadStringFromAdd
+		//
+		// Reads the null-terminated 8-bit string at the given address.
+		//
+        public static string ReadStringFromAdd(sbyte* szString)
+        {
+            string sResult = new string(szString);
+            return sResult;
+        }
     }
 }

@@ -104,6 +104,27 @@ namespace ManagedBase
             return "IRCSProvider OK";
         }
 
+		////////////////////////////////////////////////////////////////////////////////////////
+		// Function: AddFile
+		//
+		// Adds the file to the revision control system. The base version does nothing and
+		// reports success.
+		//
+        public virtual bool AddFile(string absFile, bool bIsBinaryFile)
+        {
+            return true;
+        }
+
+		////////////////////////////////////////////////////////////////////////////////////////
+		// Function: EditFile
+		//
+		// Opens the file for edit. The base version does nothing and reports success.
+		//
+        public virtual bool EditFile(string absFile)
+        {
+            return true;
+        }
+
         // derive from this point, if you want to do something additionally when the
         // state of the provider is changed
         public virtual void OnActivate(bool bActive)

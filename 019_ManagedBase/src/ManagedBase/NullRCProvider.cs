@@ -53,7 +53,7 @@ namespace ManagedBase
 		// Returns:
 		//   true
 		//
-        public bool AddFile(string absFile, bool bIsBinaryFile)
+        public override bool AddFile(string absFile, bool bIsBinaryFile)
         {
             // Reports success so callers proceed as if the file were added while no revision
             // control is in use.
@@ -71,7 +71,7 @@ namespace ManagedBase
 		// Returns:
 		//   true - always.
 		//
-        public bool EditFile(string absFile)
+        public override bool EditFile(string absFile)
         {
             return true;
         }

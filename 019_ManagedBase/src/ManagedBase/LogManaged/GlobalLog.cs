@@ -45,7 +45,8 @@ namespace ManagedBase.LogManaged
         }
 
         /// <summary>
-        /// Never read or written in the code shown here.
+        /// Number of registered managed writers; the native pass-through writer is added to the
+        /// native log while it is above zero.
         /// </summary>
         private static int s_iRegisteredPassThroughLogWriter = 0;
         private static GlobalLog s_Instance = null;
@@ -56,6 +57,31 @@ namespace ManagedBase.LogManaged
             // Lazy creation with no locking, so two threads calling first at the same time can
             // each create an instance.
             if (s_Instance == null) { s_Instance = new GlobalLog(); } return s_Instance;
+        }
+
+        /// <summary>
+        /// Adds a writer that receives every message of the global log; the first one adds the
+        /// native pass-through writer.
+        /// </summary>
+        public static unsafe void RegisterLogWriter(GlobalLogWriterInterface pWriter)
+        {
+            s_LogWriters.Add(pWriter);
+            if (s_iRegisteredPassThroughLogWriter++ == 0)
+            {
+                UnmanagedProxy_GlobalLog.AddPassThroughLogWriter(UnmanagedProxy_GlobalLog.GetInstance());
+            }
+        }
+
+        /// <summary>
+        /// Removes a registered writer; the last one removes the native pass-through writer.
+        /// </summary>
+        public static unsafe void DeregisterLogWriter(GlobalLogWriterInterface pWriter)
+        {
+            if (!s_LogWriters.Remove(pWriter)) { return; }
+            if (--s_iRegisteredPassThroughLogWriter == 0)
+            {
+                UnmanagedProxy_GlobalLog.RemovePassThroughLogWriter(UnmanagedProxy_GlobalLog.GetInstance());
+            }
         }
 
         public static unsafe void SetLogLevel(LogMsgType Level)

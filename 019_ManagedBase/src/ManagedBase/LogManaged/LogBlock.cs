@@ -17,6 +17,16 @@ namespace ManagedBase.LogManaged
         private hkvLogBlock* m_pLogBlock;
         private hkvLogBridge* m_pBridge;
 
+        /// <summary>
+        /// Begins a block named sBlockName in the log interface; Dispose ends it.
+        /// </summary>
+        public LogBlock(LogInterface pLogInterface, string sBlockName)
+        {
+            m_pLogInterface = pLogInterface;
+            m_sBlockName = UnmanagedProxy_LogBlock.NewString(sBlockName);
+            m_pBridge = UnmanagedProxy_LogBridgeManaged.CreateInstance(pLogInterface);
+            m_pLogBlock = UnmanagedProxy_LogBlock.CreateInstance(this, m_pBridge, m_sBlockName);
+        }
 
         protected virtual void Dispose(bool bDisposing)
         {

@@ -22,6 +22,13 @@ namespace ManagedBase.LogManaged
 #endregion // structs
 public hkvLogBridge *m_pBridge;
 #region functions
+/// <summary>
+/// Creates the native bridge that hands what the native log classes log to pLogInterface.
+/// </summary>
+public LogBridgeManaged(LogInterface pLogInterface)
+{
+    m_pBridge = UnmanagedProxy_LogBridgeManaged.CreateInstance(pLogInterface);
+}
 public IntPtr GetLogInterface()
 {
     // Exposes the raw native bridge pointer; it is only valid until Dispose deletes the instance.
