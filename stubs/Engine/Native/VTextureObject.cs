@@ -1,0 +1,8 @@
+// Stand-in for the native engine: a texture (opaque).
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential)]
+public unsafe struct VTextureObject
+{
+    public fixed byte m_data[64];
+}
