@@ -205,7 +205,7 @@ namespace NodeSystem.Controller
             Node n = Node;
             // -1 means unlimited. Otherwise, for example with MaxInstances 1 and one node of this
             // Type already in the graph, the count is 1 >= 1 and nothing is added.
-            if (n.MaxInstances != -1)
+            if (n != null && n.MaxInstances != -1)
             {
                 int instcount = 0;
                 foreach (Node tempnode in _Graph.Nodes)

@@ -18,6 +18,11 @@ namespace NodeSystem.Model
 		private RuleSet _RuleSet;
 		private Guid _GUID;
 		private List<NodePin> _Pins;
+		private string _Type;
+		private string _Group;
+		private string _Comment;
+		private bool _Touched;
+		private int _MaxInstances;
 
 		#endregion
 
@@ -42,6 +47,13 @@ namespace NodeSystem.Model
 			_RuleSet = RuleSet;
 			_GUID = Guid.NewGuid();
 			_Pins = new List<NodePin>();
+			_Type = "";
+			_Group = "";
+			_Comment = "";
+			// A new node has not been processed yet, so it counts as changed.
+			_Touched = true;
+			// -1 means any number of instances of this type may exist in a graph.
+			_MaxInstances = -1;
 
         }
 
@@ -91,6 +103,8 @@ namespace NodeSystem.Model
 		public void Touch()
 		{
 
+			_Touched = true;
+
 			if (OnTouched != null)
 			{
 
@@ -101,6 +115,17 @@ namespace NodeSystem.Model
 			}
 
         }
+
+		/// <summary>
+		/// Replaces the generated GUID, e.g. to restore the identity of a loaded node
+		/// </summary>
+		/// <param name="Override">The GUID to use</param>
+		public void OverrideGUID(Guid Override)
+		{
+
+			_GUID = Override;
+
+		}
 
 		#endregion
 
@@ -147,6 +172,116 @@ namespace NodeSystem.Model
 			{
 
 				return _RuleSet;
+
+			}
+
+		}
+
+		/// <summary>
+		/// The type (name) of the node
+		/// </summary>
+		public string Type
+		{
+
+			get
+			{
+
+				return _Type;
+
+			}
+
+			set
+			{
+
+				_Type = value;
+
+			}
+
+		}
+
+		/// <summary>
+		/// The group (category) the node type belongs to
+		/// </summary>
+		public string Group
+		{
+
+			get
+			{
+
+				return _Group;
+
+			}
+
+			set
+			{
+
+				_Group = value;
+
+			}
+
+		}
+
+		/// <summary>
+		/// The user's comment on this node
+		/// </summary>
+		public string Comment
+		{
+
+			get
+			{
+
+				return _Comment;
+
+			}
+
+			set
+			{
+
+				_Comment = value;
+
+			}
+
+		}
+
+		/// <summary>
+		/// True when the node changed (see Touch) and its results have to be rebuilt
+		/// </summary>
+		public bool Touched
+		{
+
+			get
+			{
+
+				return _Touched;
+
+			}
+
+			set
+			{
+
+				_Touched = value;
+
+			}
+
+		}
+
+		/// <summary>
+		/// How many nodes of this type a graph may hold, -1 for any number
+		/// </summary>
+		public int MaxInstances
+		{
+
+			get
+			{
+
+				return _MaxInstances;
+
+			}
+
+			set
+			{
+
+				_MaxInstances = value;
 
 			}
 
