@@ -163,7 +163,7 @@ namespace PhysXManaged
 	/// Base class for the serializable joint type-specific parameters
 	/// </summary>
 	[Serializable]
-	public abstract class JointStateBase : ISerializable, ICloneable
+	public abstract partial class JointStateBase : ISerializable, ICloneable
 	{
         protected JointStateBase(SerializationInfo si, StreamingContext sc)
         {

@@ -16,7 +16,7 @@ namespace PhysXManaged {
 	/// Wrapper class around a NxJointDesc for revolute joints.
 	/// </summary>
 	[Serializable]
-		public class RevoluteJointState : JointStateBase {
+		public partial class RevoluteJointState : JointStateBase {
 
 			protected bool m_bLimitEnabled;
 			protected bool m_bMotorEnabled;

@@ -348,11 +348,11 @@ namespace PhysXEditorPlugin.Shapes
       {
         Vector3F localOffset = anchor.LocalSpacePosition;
         // The anchor's UniqueID is the key later passed to RemoveActor when the link is removed.
-        EngineJoint.AddEntityActor(anchor.UniqueID, entity, ref localOffset);
+        EngineJoint.AddEntityActor((long)anchor.UniqueID, entity, ref localOffset);
       }
       else
       {
-        EngineJoint.AddWorldActor(anchor.UniqueID, anchor);
+        EngineJoint.AddWorldActor((long)anchor.UniqueID, anchor);
       }
     }
 
@@ -367,7 +367,7 @@ namespace PhysXEditorPlugin.Shapes
       if (anchor == null || !HasEngineInstance())
         return;
 
-      EngineJoint.RemoveActor(anchor.UniqueID);
+      EngineJoint.RemoveActor((long)anchor.UniqueID);
     }
 
     private PhysXJointAnchorShape GetAnchorFromLink(LinkTarget linkTarget)
