@@ -88,9 +88,10 @@ namespace RCHostManaged
                 return (false);
             }
 
-            // Exactly StringLength bytes are decoded and skipped, matching the length the writer
-            // puts before each string.
-            String = System.Text.Encoding.UTF8.GetString(_Message.Content, _ContentPosition, StringLength);
+            // Exactly StringLength bytes are skipped, matching the length the writer puts before
+            // each string; the trailing zero byte the writer counts in is not decoded.
+            Int32 TextLength = (_Message.Content[_ContentPosition + StringLength - 1] == 0) ? StringLength - 1 : StringLength;
+            String = System.Text.Encoding.UTF8.GetString(_Message.Content, _ContentPosition, TextLength);
             _ContentPosition += StringLength;
             return (true);
         }

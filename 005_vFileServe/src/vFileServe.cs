@@ -319,7 +319,7 @@ namespace vFileServe
                         {   
                             // A filter set here is only the starting state; the user can turn the
                             // message type back on in the GUI.
-                            mainPanel1.SetMessageFilter(vFileServeBase.MessageEntry.MessageType.Info, false);
+                            mainPanel1.SetMessageFilter(vFileServeBase.MessageEntry.MessageType.Message, false);
                         }   
                         else if (cmdline[i] == "--disable_msg_warning")
                         {   

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.IO;
 
 using RCHostManaged;
+using Message = RCHostManaged.Message;
 
 namespace vFileServeBase
 {
@@ -312,7 +313,7 @@ namespace vFileServeBase
 					{
 						// Handle all received messages on the thread this instance has been bound to at creation
 						Message message = null;
-						if(_messageInputStream.TryRead(ref message))
+						if(_messageInputStream.TryRead(out message))
 						{
 							EnqueueAction(() => HandleMessage(message));
 						}

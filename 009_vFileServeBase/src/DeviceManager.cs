@@ -9,6 +9,7 @@ using System.IO;
 using System.Xml.Serialization;
 
 using RCHostManaged;
+using Message = RCHostManaged.Message;
 
 namespace vFileServeBase
 {

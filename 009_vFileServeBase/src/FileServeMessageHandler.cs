@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using RCHostManaged;
+using Message = RCHostManaged.Message;
 using System.Threading;
 using System.Diagnostics;
 using System.IO.Compression;

@@ -702,7 +702,7 @@ namespace vFileServeBase
                 // removed.
                 int newRowToSelect = Math.Max(rowToSelect - 1, 0);
 
-                dataGridView_Roots.Rows.RemoveAt(rowToSelect);
+                _rootDirs.RemoveAt(rowToSelect);
 
                 //Select the next row
                 if (dataGridView_Roots.Rows.Count > newRowToSelect)
@@ -836,7 +836,7 @@ namespace vFileServeBase
             // the row is removed, so nameless roots do not stay.
             if (string.IsNullOrEmpty((dataGridView_Roots[columnRootName.Index, e.RowIndex].Value as string)))
             {
-                dataGridView_Roots.Rows.RemoveAt(e.RowIndex);
+                _rootDirs.RemoveAt(e.RowIndex);
             }
         }
 
@@ -891,7 +891,7 @@ namespace vFileServeBase
             {
                 try
                 {
-                    dataGridView_Devices.Rows.RemoveAt(e.RowIndex);
+                    _deviceManager.Devices.RemoveAt(e.RowIndex);
                 }
                 catch { }
             }
