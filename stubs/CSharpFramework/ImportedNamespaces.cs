@@ -9,3 +9,5 @@ namespace CSharpFramework.Layers { internal static class NamespaceMarker { } }
 namespace CSharpFramework.Helper { internal static class NamespaceMarker { } }
 namespace CSharpFramework.Configuration { internal static class NamespaceMarker { } }
 namespace CSharpFramework.Props { internal static class NamespaceMarker { } }
+namespace CSharpFramework.Reflection { internal static class NamespaceMarker { } }
+namespace CSharpFramework.DialogEditors { internal static class NamespaceMarker { } }

@@ -71,8 +71,19 @@ namespace CSharpFramework
     /// <summary>The transform gizmo of this view.</summary>
     public GizmoBase Gizmo { get; set; }
 
-    /// <summary>The mouse context that handles input in this view.</summary>
-    public IMouseContext CurrentContext { get; set; }
+    IMouseContext _currentContext = new IMouseContext();
+
+    /// <summary>The mouse context that handles input in this view; the one set is activated, the one before deactivated.</summary>
+    public IMouseContext CurrentContext
+    {
+      get { return _currentContext; }
+      set
+      {
+        _currentContext.OnDeactivate();
+        _currentContext = value;
+        value.OnActivate(this);
+      }
+    }
 
     /// <summary>Set when the view needs to be rendered again.</summary>
     public bool Dirty { get; set; }

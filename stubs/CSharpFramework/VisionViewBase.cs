@@ -24,8 +24,23 @@ namespace CSharpFramework
   {
     public IEngineManager EngineManager { get; set; } = new IEngineManager();
 
-    /// <summary>The shape rendered in selection mode.</summary>
-    public ShapeBase SelectedShape { get; set; }
+    ShapeBase _selectedShape;
+
+    /// <summary>The shape rendered in selection mode; it hears OnSelected, the one before OnUnSelected.</summary>
+    public ShapeBase SelectedShape
+    {
+      get { return _selectedShape; }
+      set
+      {
+        if (value == _selectedShape)
+          return;
+        if (_selectedShape != null)
+          _selectedShape.OnUnSelected();
+        _selectedShape = value;
+        if (value != null)
+          value.OnSelected();
+      }
+    }
 
     public virtual void RenderCross(Vector3F pos, float size, uint color, float lineWidth)
     {

@@ -18,7 +18,7 @@ namespace RalveLin
     /// <summary>
     /// EngineInstance counterpart for a vHavokConstraint.
     /// </summary>
-    public class EngineInstanceHavokConstraint : EngineInstanceHavokConstraintBase
+    public partial class EngineInstanceHavokConstraint : EngineInstanceHavokConstraintBase
     {
         public unsafe EngineInstanceHavokConstraint()
         {

@@ -187,7 +187,7 @@ namespace RalveLin
   /// A ball in socket constraint chain state.
   /// </summary>
   [Serializable()]
-  public class BallAndSocketConstraintChainState : ConstraintChainStateBase
+  public partial class BallAndSocketConstraintChainState : ConstraintChainStateBase
   {
     static protected float s_fMaximumLastLinkGapDefault = 0.05f;
 
@@ -262,7 +262,7 @@ namespace RalveLin
   /// A stiff spring constraint chain state.
   /// </summary>
   [Serializable()]
-  public class StiffSpringConstraintChainState : ConstraintChainStateBase
+  public partial class StiffSpringConstraintChainState : ConstraintChainStateBase
   {
     static protected float s_fLinkPivotOffsetDefault = 0.25f;
 

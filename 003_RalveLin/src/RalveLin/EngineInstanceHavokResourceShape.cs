@@ -20,6 +20,12 @@ namespace RalveLin
     /// </summary>
     public class EngineInstanceHavokResourceShape : IEngineShapeInstance
     {
+        public unsafe EngineInstanceHavokResourceShape()
+        {
+            // The native shape exists from the start; its resource is loaded later.
+            m_pShape = NativeMethods.vHavokResourceShape_New();
+        }
+
         /// <summary>
         /// A resource shape has no transform or visibility of its own, so these setters do nothing.
         /// </summary>

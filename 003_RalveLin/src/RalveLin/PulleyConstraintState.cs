@@ -246,6 +246,20 @@ namespace RalveLin
             base.NativeToManaged(nativeDesc);
         }
 
+        /// <summary>
+        /// Retrieves the native constraint definition from this object
+        /// </summary>
+        protected override unsafe void ManagedToNative(vHavokConstraintDesc* nativeDesc)
+        {
+            vHavokPulleyConstraintDesc* constraintDesc = (vHavokPulleyConstraintDesc*)nativeDesc;
+            constraintDesc->m_vPulleyPivotA = new hkvVec3(m_vPulleyPivotA.X, m_vPulleyPivotA.Y, m_vPulleyPivotA.Z);
+            constraintDesc->m_vPulleyPivotB = new hkvVec3(m_vPulleyPivotB.X, m_vPulleyPivotB.Y, m_vPulleyPivotB.Z);
+            constraintDesc->m_fLeverage = m_fLeverage;
+            constraintDesc->m_fRopeLength = m_fRopeLength;
+
+            base.ManagedToNative(nativeDesc);
+        }
+
         #region Variables
 
         /// <summary>

@@ -8,6 +8,7 @@ using CSharpFramework.Actions;
 using CSharpFramework.Props;
 using CSharpFramework.Scene;
 using CSharpFramework.Serialization;
+using CSharpFramework.Shapes;
 using CSharpFramework.View;
 using CSharpFramework.Math;
 
@@ -327,13 +328,12 @@ namespace RalveLin
       // The native side stores the cone as a half angle in radians. For example, 0.5236 rad
       // becomes a 60 degree full cone.
       m_fConeAngle = RalveLinModule.RadiansToDegrees(2.0f * *(float *)((IntPtr)pRagdollDesc + 96));
-      // Here 90 is subtracted from a value in radians before the conversion, while ManagedToNative
-      // subtracts 90 degrees before converting. The two directions are therefore not exact
-      // inverses.
-      float fAngleFromHK = -2.0f * (90.0f - *(float *)((IntPtr)pRagdollDesc + 100));
-      m_fPlaneConeMinAngle = RalveLinModule.RadiansToDegrees(fAngleFromHK);
-      fAngleFromHK = 2.0f * (90.0f - *(float *)((IntPtr)pRagdollDesc + 104));
-      m_fPlaneConeMaxAngle = RalveLinModule.RadiansToDegrees(fAngleFromHK);
+      // The signed half angles are converted to degrees first, then measured back from the plane
+      // axis: the inverse of ManagedToNative.
+      float fAngleFromHK = RalveLinModule.RadiansToDegrees(*(float *)((IntPtr)pRagdollDesc + 100));
+      m_fPlaneConeMinAngle = 2.0f * (90.0f + fAngleFromHK);
+      fAngleFromHK = RalveLinModule.RadiansToDegrees(*(float *)((IntPtr)pRagdollDesc + 104));
+      m_fPlaneConeMaxAngle = 2.0f * (90.0f - fAngleFromHK);
       m_fTwistMinAngle = RalveLinModule.RadiansToDegrees(*(float *)((IntPtr)pRagdollDesc + 108));
       m_fTwistMaxAngle = RalveLinModule.RadiansToDegrees(*(float *)((IntPtr)pRagdollDesc + 112));
       m_bConeLimitStabilization = *(bool *)((IntPtr)pRagdollDesc + 116);

@@ -12,6 +12,16 @@ namespace CSharpFramework.Actions
 
     /// <summary>The name shown in the Edit menu.</summary>
     public abstract string ShortName { get; }
+
+    public virtual string LongName
+    {
+      get { return ShortName; }
+    }
+
+    /// <summary>Frees what the action holds once it leaves the undo/redo stack.</summary>
+    public virtual void OnDispose()
+    {
+    }
   }
 
   public class ActionStack
@@ -27,8 +37,15 @@ namespace CSharpFramework.Actions
     {
       action.Do();
       _undo.Push(action);
-      _redo.Clear();
+      Drop(_redo);
       Changed?.Invoke(this, EventArgs.Empty);
+    }
+
+    static void Drop(Stack<IAction> actions)
+    {
+      foreach (IAction action in actions)
+        action.OnDispose();
+      actions.Clear();
     }
 
     public bool CanUndo
@@ -73,8 +90,8 @@ namespace CSharpFramework.Actions
 
     public void Clear()
     {
-      _undo.Clear();
-      _redo.Clear();
+      Drop(_undo);
+      Drop(_redo);
       Changed?.Invoke(this, EventArgs.Empty);
     }
   }

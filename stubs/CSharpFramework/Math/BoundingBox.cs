@@ -4,7 +4,7 @@ using System;
 namespace CSharpFramework.Math
 {
   [Serializable]
-  public class BoundingBox
+  public partial class BoundingBox
   {
     public Vector3F vMin;
     public Vector3F vMax;

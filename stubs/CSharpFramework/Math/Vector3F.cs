@@ -4,7 +4,7 @@ using System;
 namespace CSharpFramework.Math
 {
   [Serializable]
-  public struct Vector3F
+  public partial struct Vector3F
   {
     public float X;
     public float Y;

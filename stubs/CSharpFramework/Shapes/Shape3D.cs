@@ -16,7 +16,7 @@ namespace CSharpFramework.Shapes
   }
 
   [Serializable]
-  public class Shape3D : ShapeBase
+  public partial class Shape3D : ShapeBase
   {
     Vector3F _position;
     Vector3F _orientation;
@@ -132,8 +132,11 @@ namespace CSharpFramework.Shapes
       _engineInstance.SetVisible(true);
     }
 
+    /// <summary>Disposes the engine instance (its native objects) and drops it.</summary>
     public override void RemoveEngineInstance(bool bRemoveChildren)
     {
+      if (_engineInstance != null)
+        _engineInstance.Dispose();
       _engineInstance = null;
       base.RemoveEngineInstance(bRemoveChildren);
     }

@@ -31,7 +31,7 @@ namespace CSharpFramework.Shapes
   }
 
   [Serializable]
-  public abstract class ShapeBase : ISerializable, ICloneable
+  public abstract partial class ShapeBase : ISerializable, ICloneable
   {
     static readonly Random s_idRandom = new Random();
 

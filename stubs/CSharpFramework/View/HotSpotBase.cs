@@ -3,7 +3,7 @@ using CSharpFramework.Shapes;
 
 namespace CSharpFramework.View
 {
-  public abstract class HotSpotBase
+  public abstract partial class HotSpotBase
   {
     /// <summary>How the view picks the handle under the mouse.</summary>
     public enum PickType
