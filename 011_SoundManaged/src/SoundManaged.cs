@@ -5,10 +5,7 @@ using CSharpFramework.View;
 using CSharpFramework.Math;
 using CSharpFramework.Scene;
 using CSharpFramework.Dialogs;
-using CSharpFramework.DlgConfigs;
-using CSharpFramework.Baking;
 using CSharpFramework.Actions;
-using CSharpFramework.Undo;
 using CSharpFramework.Shapes;
 
 using ManagedFramework;
@@ -179,7 +176,7 @@ namespace SoundManaged
 
 
 	// collision mesh (dummy object - pretend it's a Entity)
-	public class EngineInstanceSoundCollision : IEngineInstanceObject3D
+	public partial class EngineInstanceSoundCollision : IEngineInstanceObject3D
 	{
 		public bool m_bIsVisible;
 		public bool m_bSelected;

@@ -27,7 +27,12 @@ namespace CSharpFramework
     public static IScene Scene
     {
       get { return _scene; }
-      set { _scene = value ?? new IScene(); }
+      set
+      {
+        IScene oldScene = _scene;
+        _scene = value ?? new IScene();
+        OnSceneChanged(oldScene, _scene);
+      }
     }
 
     public static EditorSettings Settings { get; } = new EditorSettings();
@@ -69,6 +74,9 @@ namespace CSharpFramework
   {
     /// <summary>Scene units per metre-sized editor gizmo.</summary>
     public float GlobalUnitScaling { get; set; } = 1.0f;
+
+    /// <summary>Whether saved shaders keep the texture files of material texture nodes.</summary>
+    public bool SavePathForInputTextures { get; set; }
   }
 
   public class EditorGUI
@@ -98,5 +106,17 @@ namespace CSharpFramework
 
     /// <summary>Set by the plug-in that opened the file.</summary>
     public bool Success { get; set; }
+
+    /// <summary>
+    /// Opens the project the file belongs to: the folder of the nearest *.project file above it, else
+    /// the file's folder. Returns the project.
+    /// </summary>
+    public object LoadProject(bool bShowErrors)
+    {
+      for (string dir = Path.GetDirectoryName(Path.GetFullPath(AbsPathName)); dir != null; dir = Path.GetDirectoryName(dir))
+        if (Directory.GetFiles(dir, "*.project").Length > 0)
+          return EditorManager.Project = new EditorProject(dir);
+      return EditorManager.Project = new EditorProject(Path.GetDirectoryName(Path.GetFullPath(AbsPathName)));
+    }
   }
 }

@@ -4,7 +4,16 @@ using System.IO;
 
 namespace CSharpFramework
 {
-  public class EditorProject
+  /// <summary>A project of the editor.</summary>
+  public interface IProject
+  {
+    string ProjectDir { get; }
+    bool CheckRelative(string absFileName);
+    string MakeRelative(string absFileName);
+    string MakeAbsolute(string relFileName);
+  }
+
+  public class EditorProject : IProject
   {
     public EditorProject(string projectDir)
     {

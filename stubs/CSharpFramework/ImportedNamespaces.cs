@@ -11,3 +11,6 @@ namespace CSharpFramework.Configuration { internal static class NamespaceMarker 
 namespace CSharpFramework.Props { internal static class NamespaceMarker { } }
 namespace CSharpFramework.Reflection { internal static class NamespaceMarker { } }
 namespace CSharpFramework.DialogEditors { internal static class NamespaceMarker { } }
+namespace CSharpFramework.Menus { internal static class NamespaceMarker { } }
+namespace CSharpFramework.Commands { internal static class NamespaceMarker { } }
+namespace CSharpFramework.DockingViews { internal static class NamespaceMarker { } }

@@ -1,4 +1,4 @@
-// Stand-in for the editor framework: picking in the view and its redraw.
+// Stand-in for the editor framework: picking in the view.
 using System.Windows.Forms;
 using CSharpFramework.PickHandler;
 using CSharpFramework.Scene;
@@ -26,15 +26,6 @@ namespace CSharpFramework
       PickHandler = null;
       if (handler != null)
         handler.OnPick(this, e.X, e.Y);
-    }
-
-    /// <summary>Redraws the view.</summary>
-    public void UpdateView(bool bImmediate)
-    {
-      if (bImmediate)
-        Refresh();
-      else
-        Invalidate();
     }
   }
 }

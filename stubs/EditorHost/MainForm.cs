@@ -16,7 +16,7 @@ namespace EditorHost
     readonly TreeView _shapeTree = new TreeView();
     readonly ShapePropertyGrid _propertyGrid = new ShapePropertyGrid();
     readonly Panel _dockingArea = new Panel();
-    readonly VisionViewBase _view = new VisionViewBase();
+    readonly VisionViewBase _view = new ManagedFramework.VisionView();
     readonly ToolStripMenuItem _createMenu = new ToolStripMenuItem("&Create");
     readonly ToolStripMenuItem _undoItem = new ToolStripMenuItem("&Undo");
     readonly ToolStripMenuItem _redoItem = new ToolStripMenuItem("&Redo");
@@ -57,6 +57,7 @@ namespace EditorHost
       _view.Dock = DockStyle.Fill;
       _dockingArea.Controls.Add(_view);
       EditorManager.ActiveView = _view;
+      EditorManager.EngineManager.InitEngine();
 
       Controls.Add(_dockingArea);
       Controls.Add(_propertyGrid);
@@ -72,6 +73,7 @@ namespace EditorHost
     {
       EditorManager.Actions.Changed -= Actions_Changed;
       EditorManager.Scene.Close();
+      EditorManager.EngineManager.DeInitEngine();
       base.OnFormClosed(e);
     }
 

@@ -21,6 +21,8 @@ namespace EditorHost
       }
 
       Application.EnableVisualStyles();
+      // the editor's engine manager; the main window's view renders through it
+      EditorManager.EngineManager = new ManagedFramework.VisionEngineManager();
       PluginLoader loader = new PluginLoader();
       foreach (string plugin in plugins)
         loader.Load(plugin);

@@ -18,6 +18,12 @@ namespace CSharpFramework.Actions
       _parent = parent ?? layer.Root;
     }
 
+    /// <param name="bNewShape">True for a shape that was just created (the stand-in treats both alike).</param>
+    public AddShapeAction(ShapeBase shape, ShapeBase parent, Layer layer, bool bNewShape)
+      : this(shape, parent, layer)
+    {
+    }
+
     public override string ShortName
     {
       get { return "Add " + _shape.ShapeName; }
@@ -30,11 +36,15 @@ namespace CSharpFramework.Actions
       if (_shape.LinkSources.Count == 0 && _shape.LinkTargets.Count == 0)
         _shape.CreateAllLinks();
       _shape.CreateEngineInstance(true);
+      foreach (ShapeBase s in _shape.ThisAndDescendants)
+        s.OnAddedToScene();
       _layer.Modified = true;
     }
 
     public override void Undo()
     {
+      foreach (ShapeBase s in _shape.ThisAndDescendants)
+        s.OnRemoveFromScene();
       _shape.RemoveEngineInstance(true);
       _shape.SetParent(null);
       _layer.Modified = true;

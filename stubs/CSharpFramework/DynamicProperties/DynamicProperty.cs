@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace CSharpFramework.DynamicProperties
 {
-  public class DynamicPropertyType
+  public partial class DynamicPropertyType
   {
     List<Attribute> _attributes = new List<Attribute>();
     List<string> _editorHints = new List<string>();
@@ -18,7 +18,7 @@ namespace CSharpFramework.DynamicProperties
 
     public string Name { get; private set; }
 
-    public Type NativeType { get; private set; }
+    public Type NativeType { get; set; }
 
     public List<Attribute> Attributes
     {
@@ -62,7 +62,7 @@ namespace CSharpFramework.DynamicProperties
     public object Value { get; set; }
   }
 
-  public class DynamicPropertyCollection
+  public partial class DynamicPropertyCollection
   {
     ArrayList _properties = new ArrayList();
 

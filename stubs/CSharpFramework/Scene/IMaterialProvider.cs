@@ -18,6 +18,35 @@ namespace CSharpFramework.Scene
 
     /// <summary>The native surface; zero if there is none.</summary>
     public IntPtr NativePtr = IntPtr.Zero;
+
+    /// <summary>The shader assignment; null while the material uses its default shader.</summary>
+    public ShaderEffectConfig Shader { get; set; }
+
+    public ManagedBase.LightingMethod_e LightingMethod { get; set; }
+
+    public string BaseTexture { get; set; } = "";
+
+    public string SpecularMapTexture { get; set; } = "";
+
+    public string NormalmapTexture { get; set; } = "";
+
+    public bool IsActive { get; set; }
+
+    /// <summary>Assigns the shader effect.</summary>
+    public void SetShader(ShaderEffectConfig config)
+    {
+      Shader = config;
+    }
+
+    /// <summary>Hands the shader to the engine's surface (the stand-in engine has none).</summary>
+    public void UpdateCoreShader(bool bForceUpdate)
+    {
+    }
+
+    /// <summary>Hands the material properties to the engine's surface (the stand-in engine has none).</summary>
+    public void UpdateCoreMaterial(bool bForceUpdate)
+    {
+    }
   }
 
   public abstract class IMaterialProvider : IDisposable

@@ -53,6 +53,11 @@ namespace CSharpFramework.Scene
       set { ParseParameterString(value); }
     }
 
+    /// <summary>Hands the effect and its parameters to the engine (the stand-in engine has none).</summary>
+    public void UpdateEffect()
+    {
+    }
+
     /// <summary>Starts an empty parameter list for the current effect.</summary>
     public void BuildParameterList()
     {

@@ -38,9 +38,11 @@ namespace CSharpFramework.Shapes
       get { return _position; }
       set
       {
+        _childMove = _childMove + (value - _position);
         _position = value;
         if (_engineInstance != null)
           _engineInstance.SetPosition(value.X, value.Y, value.Z);
+        OnTransformationChanged();
       }
     }
 
@@ -56,6 +58,7 @@ namespace CSharpFramework.Shapes
         _orientation = value;
         if (_engineInstance != null)
           _engineInstance.SetOrientation(value.X, value.Y, value.Z);
+        OnTransformationChanged();
       }
     }
 
@@ -68,6 +71,7 @@ namespace CSharpFramework.Shapes
         _scaling = value;
         if (_engineInstance != null)
           _engineInstance.SetScaling(value.X, value.Y, value.Z);
+        OnTransformationChanged();
       }
     }
 

@@ -135,11 +135,13 @@ namespace CSharpFramework.Shapes
     /// <summary>Makes this shape the last child of the parent (null: no parent).</summary>
     public void SetParent(ShapeBase parent)
     {
+      ShapeBase oldParent = _parent;
       if (_parent != null)
         _parent._children.Remove(this);
       _parent = parent;
       if (parent != null)
         parent._children.Add(this);
+      OnParentChanged(oldParent, parent);
     }
 
     #endregion

@@ -4,7 +4,7 @@ using CSharpFramework.Shapes;
 
 namespace CSharpFramework.View
 {
-  public class HotSpot3D : HotSpotBase
+  public partial class HotSpot3D : HotSpotBase
   {
     Vector3F _startPosition;
 

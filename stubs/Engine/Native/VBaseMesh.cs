@@ -8,4 +8,16 @@ public unsafe struct VBaseMesh
     /// <summary>Triangle count and indices (three each).</summary>
     public int m_iTriangleCount;
     public int* m_pIndices;
+
+    public VMeshType_e m_eMeshType;
+
+    public VString FileName
+    {
+        get { return m_resource.FileName; }
+    }
+
+    public VMeshType_e GetCustomMeshType()
+    {
+        return m_eMeshType;
+    }
 }

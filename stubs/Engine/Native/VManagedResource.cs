@@ -5,4 +5,14 @@ using System.Runtime.InteropServices;
 public unsafe struct VManagedResource
 {
     public fixed byte m_data[32];
+
+    public VString FileName;
+    public VResourceManager* pResourceManager;
+    public int m_iSysMemSize;
+    public int m_iGPUMemSize;
+
+    public int GetCurrentResourceSize(VResourceMemoryType_e eType)
+    {
+        return eType == VResourceMemoryType_e.VRESMEMTYPE_GPU ? m_iGPUMemSize : m_iSysMemSize;
+    }
 }

@@ -5,4 +5,6 @@ using System.Runtime.InteropServices;
 public unsafe struct VResourceManager
 {
     public fixed byte m_data[32];
+
+    public VString m_szManagerName;
 }

@@ -5,4 +5,7 @@ using System.Runtime.InteropServices;
 public unsafe struct VTextureObject
 {
     public fixed byte m_data[64];
+
+    /// <summary>1 for a 2D texture.</summary>
+    public int bIsTexture2D;
 }
