@@ -70,10 +70,13 @@ namespace CSharpFramework
     }
   }
 
-  public class EditorSettings
+  public partial class EditorSettings
   {
     /// <summary>Scene units per metre-sized editor gizmo.</summary>
     public float GlobalUnitScaling { get; set; } = 1.0f;
+
+    /// <summary>How far a ray from the view picks into the scene.</summary>
+    public float MaxPickingDistance { get; set; } = 100000.0f;
 
     /// <summary>Whether saved shaders keep the texture files of material texture nodes.</summary>
     public bool SavePathForInputTextures { get; set; }

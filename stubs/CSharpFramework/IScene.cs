@@ -23,7 +23,7 @@ namespace CSharpFramework
     public string _propertyName;
   }
 
-  public class IScene
+  public partial class IScene
   {
     /// <summary>Raised for every property change of an object in the scene.</summary>
     public static event PropertyChangedEventHandler PropertyChanged;

@@ -10,6 +10,9 @@ namespace CSharpFramework
     /// <summary>The suites the plug-ins registered.</summary>
     public static List<NUnit.Core.TestSuite> TestSuites { get; } = new List<NUnit.Core.TestSuite>();
 
+    /// <summary>True while the editor runs the test suites (no dialogs are shown then).</summary>
+    public static bool IsRunning { get; set; }
+
     /// <summary>What in-editor tests call.</summary>
     public static class Helpers
     {

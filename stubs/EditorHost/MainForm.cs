@@ -56,6 +56,10 @@ namespace EditorHost
       _dockingArea.Dock = DockStyle.Fill;
       _view.Dock = DockStyle.Fill;
       _dockingArea.Controls.Add(_view);
+      // The plug-ins' panels take the lower part of the docking area.
+      EditorManager.ApplicationLayout.DockingArea.Dock = DockStyle.Bottom;
+      EditorManager.ApplicationLayout.DockingArea.Height = 420;
+      _dockingArea.Controls.Add(EditorManager.ApplicationLayout.DockingArea);
       EditorManager.ActiveView = _view;
       EditorManager.EngineManager.InitEngine();
 
@@ -233,7 +237,8 @@ namespace EditorHost
       dlg.Filter = new string[] { ".scene" };
       if (dlg.ShowDialog() != DialogResult.OK)
         return;
-      EditorManager.Scene.Close();
+      if (!EditorManager.CloseScene())
+        return;
       EditorManager.Scene = IScene.Load(dlg.FileName);
       EditorManager.Actions.Clear();
     }

@@ -9,7 +9,6 @@ using CSharpFramework.Math;
 using CSharpFramework.Shapes;
 using CSharpFramework.BaseTypes;
 using CSharpFramework.PropertyEditors;
-using CSharpFramework.EditorManager;
 using CSharpFramework.AssetManagement;
 
 namespace ManagedFramework

@@ -4,7 +4,7 @@ using NUnit.Framework;
 using CSharpFramework;
 using CSharpFramework.Controls;
 using CSharpFramework.Dialogs;
-using CSharpFramework.TestManager;
+using static CSharpFramework.TestManager;
 using CSharpFramework.Scene;
 
 namespace ManagedFramework

@@ -4,7 +4,6 @@ using CSharpFramework;
 using CSharpFramework.Scene;
 using CSharpFramework.Serialization;
 using CSharpFramework.Math;
-using CSharpFramework.EditorManager;
 using CSharpFramework.AssetManagement;
 
 namespace ManagedFramework

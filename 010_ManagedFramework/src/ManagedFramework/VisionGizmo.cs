@@ -105,6 +105,7 @@ namespace ManagedFramework
         if (m_eCurrentDragMode == value || IMouseContext.DraggingInProgress) return;
 
         m_eCurrentDragMode = value;
+        base.DragMode = value;
 
         // The model is rebuilt before repositioning so the position applies to the new entity.
         UpdateGizmoModel();

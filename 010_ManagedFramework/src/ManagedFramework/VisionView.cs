@@ -61,7 +61,7 @@ namespace ManagedFramework
       defaultEngineManager.SetHWND(0);
     }
 
-    public override void OnResize(System.EventArgs e)
+    protected override void OnResize(System.EventArgs e)
     {
       base.OnResize(e);
 
@@ -124,7 +124,7 @@ namespace ManagedFramework
         Dirty = true;
     }
 
-    public override void WndProc(ref System.Windows.Forms.Message m)
+    protected override void WndProc(ref System.Windows.Forms.Message m)
     {
       IntPtr pHwnd = this.Handle;
       // Messages for other windows, or ones the engine does not handle, go to the default handler.

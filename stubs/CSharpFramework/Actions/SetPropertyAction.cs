@@ -18,6 +18,12 @@ namespace CSharpFramework.Actions
       _oldValue = oldValue;
     }
 
+    /// <summary>Sets the property to the new value; the old value is the property's current one.</summary>
+    public SetPropertyAction(object component, string propertyName, object newValue)
+      : this(component, propertyName, newValue, TypeDescriptor.GetProperties(component)[propertyName].GetValue(component))
+    {
+    }
+
     /// <summary>The action that sets the property to the new value; its old value is the property's current one.</summary>
     public static SetPropertyAction CreateSetPropertyAction(object component, string propertyName, object newValue)
     {

@@ -3,7 +3,7 @@ using System;
 
 namespace CSharpFramework.AssetManagement
 {
-  public abstract class IAssetManager
+  public abstract partial class IAssetManager
   {
   }
 

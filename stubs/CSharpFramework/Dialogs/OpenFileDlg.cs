@@ -18,6 +18,10 @@ namespace CSharpFramework.Dialogs
 
     public string FileName { get; set; }
 
+    public void Dispose()
+    {
+    }
+
     public DialogResult ShowDialog()
     {
       using (OpenFileDialog dlg = new OpenFileDialog())

@@ -16,7 +16,11 @@ namespace CSharpFramework.Shapes
     /// <summary>The shape can only live in a scene layer.</summary>
     REQUIRE_SCENELAYER = 2,
     /// <summary>The shape is an editor-only proxy of another shape.</summary>
-    EDITORSHAPE_PROXY = 4
+    EDITORSHAPE_PROXY = 4,
+    /// <summary>Other shapes may be dropped into this one as children.</summary>
+    AcceptsChildTypes_Soft = 8,
+    /// <summary>The shape tree shows the type's small icon.</summary>
+    TypeSmallIcon = 16
   }
 
   public enum ShapeRenderMode

@@ -1,4 +1,6 @@
 // Stand-in for the editor framework: a 3D hot spot's place (its position relative to the owner) and its drag in the stand-in's top view.
+using CSharpFramework.Math;
+
 namespace CSharpFramework.View
 {
   public partial class HotSpot3D
@@ -25,7 +27,7 @@ namespace CSharpFramework.View
     /// <summary>The handle follows the mouse in the view's ground plane (OrthographicScale units per pixel).</summary>
     public override void OnDrag(VisionViewBase view, float fDeltaX, float fDeltaY)
     {
-      CurrentPosition = CurrentPosition + new Math.Vector3F(fDeltaX * view.OrthographicScale, -fDeltaY * view.OrthographicScale, 0);
+      CurrentPosition = CurrentPosition + new Vector3F(fDeltaX * view.OrthographicScale, -fDeltaY * view.OrthographicScale, 0);
       base.OnDrag(view, fDeltaX, fDeltaY);
     }
 

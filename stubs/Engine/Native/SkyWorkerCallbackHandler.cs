@@ -20,6 +20,6 @@ public unsafe struct SkyWorkerCallbackHandler
     public void OnProgress(float fPercentage)
     {
         if (m_pfnProgress != IntPtr.Zero)
-            Marshal.GetDelegateForFunctionPointer<SkyWorkerProgressCallback>(m_pfnProgress)(fPercentage);
+            Marshal.GetDelegateForFunctionPointer(m_pfnProgress, typeof(SkyWorkerProgressCallback)).DynamicInvoke(fPercentage);
     }
 }

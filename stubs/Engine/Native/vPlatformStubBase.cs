@@ -42,6 +42,6 @@ public unsafe struct vPlatformStubBase
     public void ReceiveMessage(string message)
     {
         if (m_pfnMessageCallback != IntPtr.Zero)
-            Marshal.GetDelegateForFunctionPointer<vPlatformMessageCallback>(m_pfnMessageCallback)(message);
+            Marshal.GetDelegateForFunctionPointer(m_pfnMessageCallback, typeof(vPlatformMessageCallback)).DynamicInvoke(message);
     }
 }
