@@ -62,11 +62,6 @@ namespace CSharpFramework
       DataDirectoryAdded?.Invoke(null, new DataDirectoryArgs(dataDirectory, dataLibraryName, isProjectRoot, isStatic));
     }
 
-    public static void RemoveDataDirectory(string dataDirectory, string dataLibraryName)
-    {
-      DataDirectoryRemoved?.Invoke(null, new DataDirectoryArgs(dataDirectory, dataLibraryName, false, false));
-    }
-
     /// <summary>Copies the changed settings into Settings and tells the listeners.</summary>
     public static void ApplySettings(EditorSettings newSettings)
     {

@@ -4,15 +4,6 @@ using System.IO;
 
 namespace CSharpFramework
 {
-  /// <summary>A project of the editor.</summary>
-  public interface IProject
-  {
-    string ProjectDir { get; }
-    bool CheckRelative(string absFileName);
-    string MakeRelative(string absFileName);
-    string MakeAbsolute(string relFileName);
-  }
-
   public class EditorProject : IProject
   {
     public EditorProject(string projectDir)
@@ -21,17 +12,17 @@ namespace CSharpFramework
     }
 
     /// <summary>The project's folder; file names in the scene are relative to it.</summary>
-    public string ProjectDir { get; set; }
+    public override string ProjectDir { get; set; }
 
     /// <summary>True if the absolute file name lies inside the project folder.</summary>
-    public bool CheckRelative(string absFileName)
+    public override bool CheckRelative(string absFileName)
     {
       string dir = Path.GetFullPath(ProjectDir).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
       return Path.GetFullPath(absFileName).StartsWith(dir, StringComparison.OrdinalIgnoreCase);
     }
 
     /// <summary>The file name relative to the project folder; a name outside the folder stays as it is.</summary>
-    public string MakeRelative(string absFileName)
+    public override string MakeRelative(string absFileName)
     {
       if (string.IsNullOrEmpty(absFileName) || !Path.IsPathRooted(absFileName) || !CheckRelative(absFileName))
         return absFileName;
@@ -39,7 +30,7 @@ namespace CSharpFramework
     }
 
     /// <summary>The absolute file name of a name relative to the project folder.</summary>
-    public string MakeAbsolute(string relFileName)
+    public override string MakeAbsolute(string relFileName)
     {
       if (string.IsNullOrEmpty(relFileName) || Path.IsPathRooted(relFileName))
         return relFileName;

@@ -83,7 +83,11 @@ namespace CSharpFramework
       IScene scene = new IScene(new List<Layer>((Layer[])SerializationHelper.LoadObject(fileName)));
       scene.FileName = fileName;
       foreach (ShapeBase shape in scene.AllShapes)
+        shape.OnDeserialization();
+      foreach (ShapeBase shape in scene.AllShapes)
         shape.CreateEngineInstance(false);
+      foreach (ShapeBase shape in scene.AllShapes)
+        shape.OnAddedToScene();
       foreach (ShapeBase shape in scene.AllShapes)
         foreach (LinkSource src in shape.LinkSources)
           foreach (LinkTarget target in src.Links)
@@ -94,6 +98,8 @@ namespace CSharpFramework
     /// <summary>Removes the engine instances of all shapes.</summary>
     public void Close()
     {
+      foreach (ShapeBase shape in AllShapes)
+        shape.OnRemoveFromScene();
       foreach (Layer layer in Layers)
         foreach (ShapeBase shape in layer.Root.ChildCollection)
           shape.RemoveEngineInstance(true);

@@ -14,3 +14,5 @@ namespace CSharpFramework.DialogEditors { internal static class NamespaceMarker 
 namespace CSharpFramework.Menus { internal static class NamespaceMarker { } }
 namespace CSharpFramework.Commands { internal static class NamespaceMarker { } }
 namespace CSharpFramework.DockingViews { internal static class NamespaceMarker { } }
+namespace CSharpFramework.DynamicProperties.Tasks { internal static class NamespaceMarker { } }
+namespace CSharpFramework.TypeConverters { internal static class NamespaceMarker { } }

@@ -71,7 +71,7 @@ namespace CSharpFramework
     /// <summary>The transform gizmo of this view.</summary>
     public GizmoBase Gizmo { get; set; }
 
-    IMouseContext _currentContext = new IMouseContext();
+    IMouseContext _currentContext = new CameraMoveContext();
 
     /// <summary>The mouse context that handles input in this view; the one set is activated, the one before deactivated.</summary>
     public IMouseContext CurrentContext

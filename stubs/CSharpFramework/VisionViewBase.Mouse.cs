@@ -1,5 +1,6 @@
 // Stand-in for the editor framework: the view's mouse on its hot spots (press over one drags it, release ends the drag) and its screen mapping.
 using System.Windows.Forms;
+using CSharpFramework.Contexts;
 using CSharpFramework.Math;
 using CSharpFramework.View;
 
@@ -37,18 +38,37 @@ namespace CSharpFramework
       base.OnMouseDown(e);
       CurrentContext.MouseX = e.X;
       CurrentContext.MouseY = e.Y;
-      if (e.Button != MouseButtons.Left)
-        return;
-      _draggedHotSpot = HotSpotAt(e.X, e.Y);
+      _draggedHotSpot = e.Button == MouseButtons.Left ? HotSpotAt(e.X, e.Y) : null;
       if (_draggedHotSpot != null)
         _draggedHotSpot.OnDragBegin(this);
+      else
+        CurrentContext.OnMouseDown(e, ContextKeyModifier(), e.X, e.Y);
+    }
+
+    KeyModifier _keyModifier;
+
+    /// <summary>The modifier keys held now; the context hears when they changed.</summary>
+    KeyModifier ContextKeyModifier()
+    {
+      Keys keys = ModifierKeys;
+      KeyModifier mod = ((keys & Keys.Shift) != 0 ? KeyModifier.Shift : KeyModifier.None)
+        | ((keys & Keys.Control) != 0 ? KeyModifier.Ctrl : KeyModifier.None)
+        | ((keys & Keys.Alt) != 0 ? KeyModifier.Alt : KeyModifier.None);
+      if (mod != _keyModifier)
+      {
+        KeyModifier old = _keyModifier;
+        _keyModifier = mod;
+        CurrentContext.OnKeyModifierChanged(old, mod);
+      }
+      return mod;
     }
 
     protected override void OnMouseMove(MouseEventArgs e)
     {
       base.OnMouseMove(e);
-      float fDeltaX = e.X - CurrentContext.MouseX;
-      float fDeltaY = e.Y - CurrentContext.MouseY;
+      int iOldX = CurrentContext.MouseX, iOldY = CurrentContext.MouseY;
+      float fDeltaX = e.X - iOldX;
+      float fDeltaY = e.Y - iOldY;
       CurrentContext.MouseX = e.X;
       CurrentContext.MouseY = e.Y;
       if (_draggedHotSpot != null)
@@ -56,6 +76,8 @@ namespace CSharpFramework
         _draggedHotSpot.OnDrag(this, fDeltaX, fDeltaY);
         return;
       }
+      if (CurrentContext.OnMouseMove(e, ContextKeyModifier(), iOldX, iOldY))
+        return;
       HotSpotBase hotSpot = HotSpotAt(e.X, e.Y);
       Cursor = hotSpot != null ? hotSpot.MouseOverCursor : Cursors.Default;
     }
@@ -69,6 +91,8 @@ namespace CSharpFramework
       _draggedHotSpot = null;
       if (hotSpot != null)
         hotSpot.OnDragEnd(this);
+      else
+        CurrentContext.OnMouseUp(e, ContextKeyModifier(), e.X, e.Y);
       Invalidate();
     }
   }

@@ -17,11 +17,6 @@ namespace CSharpFramework.AssetManagement
 
       public string ProfileName { get; private set; }
       public TargetDevice_e Platform { get; private set; }
-
-      public override string ToString()
-      {
-        return ProfileName;
-      }
     }
 
     /// <summary>The loaded profiles by name.</summary>
@@ -29,11 +24,6 @@ namespace CSharpFramework.AssetManagement
 
     /// <summary>The profile the editor works with; null when none is loaded.</summary>
     protected string _activeProfileName;
-
-    public string ActiveProfileName
-    {
-      get { return _activeProfileName; }
-    }
 
     public event EventHandler ProfilesLoadedEvent;
     public event EventHandler ProfilesUnloadedEvent;
