@@ -11,6 +11,11 @@ class ProgressWrapper : VProgressStatus
 {
   ProgressStatus mspStatus;
 
+  public ProgressWrapper(ProgressStatus pStatus)
+  {
+    mspStatus = pStatus;
+  }
+
   public void Update()
   {
     // DoEvents only when the user can abort, so the editor keeps handling input such as the abort
@@ -33,7 +38,7 @@ namespace ShaderEditorManaged
 {
   /////////////////////////////////////////////////////////////////////////
   //Shader Listener class
-  class ShaderListener : IVisCallbackHandler_cl
+  unsafe class ShaderListener : IVisCallbackHandler_cl
   {
     bool m_bActive;
     bool m_bDirty;
@@ -52,7 +57,7 @@ namespace ShaderEditorManaged
       m_bActive = false;
     }
 
-    public void AddSurface(VisSurface_cl pSurface)
+    public void AddSurface(VisSurface_cl* pSurface)
     {
       // do not keep empty surfaces
       if (pSurface == null)

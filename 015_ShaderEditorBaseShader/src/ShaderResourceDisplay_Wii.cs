@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Collections;
 using System.Drawing.Design;
 
-using CSharpFramework.Scene.Effects;
 using CSharpFramework.PropertyEditors;
 using CSharpFramework.Math;
 using CSharpFramework;

@@ -98,7 +98,36 @@ namespace Speedtree5Managed
 		}
 		public SpeedtreeInstance GetBestTraceHit(CSharpFramework.Shapes.Shape3D parentShape, SpeedtreeInstance[] pData, Vector3F rayStart, Vector3F rayEnd)
 		{
-			return null;
+			// The instance whose box the ray enters first (as a fraction of the ray) is the hit.
+			SpeedtreeInstance bestHit = null;
+			float fBest = float.MaxValue;
+			float[] start = { rayStart.X, rayStart.Y, rayStart.Z };
+			float[] dir = { rayEnd.X - rayStart.X, rayEnd.Y - rayStart.Y, rayEnd.Z - rayStart.Z };
+			foreach (SpeedtreeInstance instance in pData)
+			{
+				BoundingBox box = instance.AbsoluteBoundingBox;
+				float[] min = { box.X1, box.Y1, box.Z1 };
+				float[] max = { box.X2, box.Y2, box.Z2 };
+				float fEnter = 0.0f, fLeave = 1.0f;
+				for (int i = 0; i < 3 && fEnter <= fLeave; i++)
+				{
+					if (Math.Abs(dir[i]) < 1e-12f)
+					{
+						if (start[i] < min[i] || start[i] > max[i])
+							fEnter = float.MaxValue;
+						continue;
+					}
+					float t1 = (min[i] - start[i]) / dir[i], t2 = (max[i] - start[i]) / dir[i];
+					fEnter = Math.Max(fEnter, Math.Min(t1, t2));
+					fLeave = Math.Min(fLeave, Math.Max(t1, t2));
+				}
+				if (fEnter <= fLeave && fEnter < fBest)
+				{
+					fBest = fEnter;
+					bestHit = instance;
+				}
+			}
+			return bestHit;
 		}
 		public void SetRelativeLightGridSamplePos(float x, float y, float z)
 		{

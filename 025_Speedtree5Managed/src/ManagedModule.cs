@@ -1,5 +1,3 @@
-using Microsoft.VisualC;
-
 namespace Speedtree5Managed
 {
 	public class ManagedModule

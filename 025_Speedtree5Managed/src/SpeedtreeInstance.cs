@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Runtime.Serialization;
 using CSharpFramework;
 using CSharpFramework.Math;
 using CSharpFramework.Actions;
@@ -44,6 +45,13 @@ namespace Speedtree5Managed
 			_fCachedLocalMaxX = 1f;
 			_fCachedLocalMaxY = 1f;
 			_fCachedLocalMaxZ = 1f;
+		}
+
+		protected SpeedtreeInstance(SerializationInfo info, StreamingContext context) : base(info, context)
+		{
+			_fCachedRadius = 1.0f;
+			_fCachedLocalMinX = _fCachedLocalMinY = _fCachedLocalMinZ = -1f;
+			_fCachedLocalMaxX = _fCachedLocalMaxY = _fCachedLocalMaxZ = 1f;
 		}
 
 		[SortedCategoryAttribute("Seed", 5)]

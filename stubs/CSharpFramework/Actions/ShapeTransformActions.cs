@@ -4,90 +4,73 @@ using CSharpFramework.Shapes;
 
 namespace CSharpFramework.Actions
 {
-  public class MoveShapeAction : IAction
+  /// <summary>Sets one vector of a shape's transformation.</summary>
+  public abstract class ShapeTransformAction : IAction
   {
-    readonly Shape3D _shape;
-    readonly Vector3F _oldPos;
-    readonly Vector3F _newPos;
+    protected readonly Shape3D _shape;
+    readonly Vector3F _oldValue;
+    readonly Vector3F _newValue;
+    readonly string _verb;
 
-    public MoveShapeAction(Shape3D shape, Vector3F oldPos, Vector3F newPos)
+    protected ShapeTransformAction(string verb, Shape3D shape, Vector3F oldValue, Vector3F newValue)
     {
+      _verb = verb;
       _shape = shape;
-      _oldPos = oldPos;
-      _newPos = newPos;
+      _oldValue = oldValue;
+      _newValue = newValue;
     }
 
     public override string ShortName
     {
-      get { return "Move " + _shape.ShapeName; }
+      get { return _verb + " " + _shape.ShapeName; }
     }
 
     public override void Do()
     {
-      _shape.Position = _newPos;
+      Set(_newValue);
     }
 
     public override void Undo()
     {
-      _shape.Position = _oldPos;
+      Set(_oldValue);
+    }
+
+    protected abstract void Set(Vector3F value);
+  }
+
+  public class MoveShapeAction : ShapeTransformAction
+  {
+    public MoveShapeAction(Shape3D shape, Vector3F oldPos, Vector3F newPos) : base("Move", shape, oldPos, newPos)
+    {
+    }
+
+    protected override void Set(Vector3F value)
+    {
+      _shape.Position = value;
     }
   }
 
-  public class RotateShapeAction : IAction
+  public class RotateShapeAction : ShapeTransformAction
   {
-    readonly Shape3D _shape;
-    readonly Vector3F _oldOri;
-    readonly Vector3F _newOri;
-
-    public RotateShapeAction(Shape3D shape, Vector3F oldOri, Vector3F newOri)
+    public RotateShapeAction(Shape3D shape, Vector3F oldOri, Vector3F newOri) : base("Rotate", shape, oldOri, newOri)
     {
-      _shape = shape;
-      _oldOri = oldOri;
-      _newOri = newOri;
     }
 
-    public override string ShortName
+    protected override void Set(Vector3F value)
     {
-      get { return "Rotate " + _shape.ShapeName; }
-    }
-
-    public override void Do()
-    {
-      _shape.Orientation = _newOri;
-    }
-
-    public override void Undo()
-    {
-      _shape.Orientation = _oldOri;
+      _shape.Orientation = value;
     }
   }
 
-  public class ScaleShapeAction : IAction
+  public class ScaleShapeAction : ShapeTransformAction
   {
-    readonly Shape3D _shape;
-    readonly Vector3F _oldScale;
-    readonly Vector3F _newScale;
-
-    public ScaleShapeAction(Shape3D shape, Vector3F oldScale, Vector3F newScale)
+    public ScaleShapeAction(Shape3D shape, Vector3F oldScale, Vector3F newScale) : base("Scale", shape, oldScale, newScale)
     {
-      _shape = shape;
-      _oldScale = oldScale;
-      _newScale = newScale;
     }
 
-    public override string ShortName
+    protected override void Set(Vector3F value)
     {
-      get { return "Scale " + _shape.ShapeName; }
-    }
-
-    public override void Do()
-    {
-      _shape.Scaling = _newScale;
-    }
-
-    public override void Undo()
-    {
-      _shape.Scaling = _oldScale;
+      _shape.Scaling = value;
     }
   }
 }

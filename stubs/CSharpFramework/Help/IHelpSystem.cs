@@ -52,10 +52,16 @@ namespace CSharpFramework.Help
       CurrentPage = page;
     }
 
-    /// <summary>Shows the page of the key in the context.</summary>
-    public void ShowHelpPage(Control owner, string key, string context, string manual)
+    /// <summary>Shows the page of the key in the context; true if the context has a page for it.</summary>
+    public bool ShowHelpPage(Control owner, string key, string context, string manual)
     {
       CurrentPage = GetHelpPage(key, context) ?? key;
+      return HasHelpPage(key, context);
+    }
+
+    public bool HasHelpPage(string key, string context)
+    {
+      return GetHelpPage(key, context) != null;
     }
   }
 }
