@@ -8,11 +8,11 @@ internal unsafe partial class Module1
 {
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern sbyte* GetCString(hkStringPtr* stringPtr);
+    internal static partial sbyte* GetCString(hkStringPtr* stringPtr);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern hkvUiService.HelpSystemQuery GetHelpSystemQuery(HelpSystemQueryEnum* query);
+    internal static partial hkvUiService.HelpSystemQuery GetHelpSystemQuery(HelpSystemQueryEnum* query);
 
     [DllImport("user32.dll", EntryPoint = "EnableWindow", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
@@ -59,9 +59,9 @@ internal unsafe partial class Module1
 
     internal static hkvCallback* GetCallbackFromData(hkvCallbackData* data)
     {
-        // The callback pointer is stored 4 bytes into the callback data, after a leading 32-bit
+        // The callback pointer is stored in the callback data after the leading pointer-sized
         // field.
-        return *(hkvCallback**)((byte*)data + 4);
+        return *(hkvCallback**)((byte*)data + sizeof(void*));
     }
 
     internal static void HandleManifestSettingsCloseRequest(AssetManagerManaged.ManifestSettingsDlgCallbackHandler* handler, hkvCallbackData* pData)
@@ -74,9 +74,9 @@ internal unsafe partial class Module1
         {
             DialogResult result;
             hkvRequestDialogCloseData* closeData = (hkvRequestDialogCloseData*)pData;
-            // A value of 1 at offset 8 of the close data means accept and maps to OK; every other
-            // value, including 0, closes the dialog as Cancel.
-            if (*(int*)((byte*)closeData + 8) == 1)
+            // A value of 1 after the two pointer-sized fields of the close data means accept and
+            // maps to OK; every other value, including 0, closes the dialog as Cancel.
+            if (*(int*)((byte*)closeData + 2 * sizeof(void*)) == 1)
             {
                 result = DialogResult.OK;
             }
@@ -117,8 +117,8 @@ internal unsafe partial class Module1
         // threads, so log output is not interleaved.
         lock (GetAssetManager((AssetManagerRoot*)((byte*)handler + 8)))
         {
-            int messageType = *(int*)((byte*)messageData + 8);
-            sbyte* text = GetCString((hkStringPtr*)((byte*)messageData + 12));
+            int messageType = *(int*)((byte*)messageData + 2 * sizeof(void*));
+            sbyte* text = GetCString((hkStringPtr*)((byte*)messageData + 3 * sizeof(void*)));
             // Type 0 is logged as an error and types 1 and 2 as warnings; any other type is
             // dropped without logging.
             if (messageType == 0)
@@ -135,20 +135,20 @@ internal unsafe partial class Module1
     internal static void HandleHelpSystemQuery(AssetManagementManaged.AssetManagerCallbackHandler* handler, hkvCallbackData* pData)
     {
         hkvUiService.QueryHelpSystemData* queryData = (hkvUiService.QueryHelpSystemData*)pData;
-        // Context and topic are native string pointers at offsets 12 and 16; the answer is written
-        // back as a bool at offset 20 for the native caller to read.
-        string context = ManagedFramework.ConversionUtils.VStringToString(*(sbyte**)((byte*)queryData + 12));
-        string topic = ManagedFramework.ConversionUtils.VStringToString(*(sbyte**)((byte*)queryData + 16));
-        hkvUiService.HelpSystemQuery query = GetHelpSystemQuery((HelpSystemQueryEnum*)((byte*)queryData + 8));
-        // Queries other than HasHelpPage and ShowHelpPage leave the result byte at offset 20
-        // unchanged.
+        // Context and topic are native string pointers after the query, three and four pointer
+        // sizes in; the answer is written back as a bool five pointer sizes in for the native
+        // caller to read.
+        string context = ManagedFramework.ConversionUtils.VStringToString(*(sbyte**)((byte*)queryData + 3 * sizeof(void*)));
+        string topic = ManagedFramework.ConversionUtils.VStringToString(*(sbyte**)((byte*)queryData + 4 * sizeof(void*)));
+        hkvUiService.HelpSystemQuery query = GetHelpSystemQuery((HelpSystemQueryEnum*)((byte*)queryData + 2 * sizeof(void*)));
+        // Queries other than HasHelpPage and ShowHelpPage leave the result byte unchanged.
         if (query == hkvUiService.HelpSystemQuery.HasHelpPage)
         {
-            *(bool*)((byte*)queryData + 20) = CSharpFramework.EditorManager.HelpSystem.HasHelpPage(context, topic);
+            *(bool*)((byte*)queryData + 5 * sizeof(void*)) = CSharpFramework.EditorManager.HelpSystem.HasHelpPage(context, topic);
         }
         else if (query == hkvUiService.HelpSystemQuery.ShowHelpPage)
         {
-            *(bool*)((byte*)queryData + 20) = CSharpFramework.EditorManager.HelpSystem.ShowHelpPage((Control)AssetManagerManaged.AssetBrowserPanel.getGlobalInstance(), context, topic, null);
+            *(bool*)((byte*)queryData + 5 * sizeof(void*)) = CSharpFramework.EditorManager.HelpSystem.ShowHelpPage((Control)AssetManagerManaged.AssetBrowserPanel.getGlobalInstance(), context, topic, null);
         }
     }
 
@@ -176,9 +176,9 @@ internal unsafe partial class Module1
         {
             if (form != null && form.TopLevel)
             {
-                // The byte at offset 8 is passed straight through, so any nonzero value enables
-                // the window and 0 disables it.
-                EnableWindow((HWND__*)form.Handle.ToPointer(), *(byte*)((byte*)enableWindowData + 8));
+                // The byte after the two pointer-sized fields is passed straight through, so any
+                // nonzero value enables the window and 0 disables it.
+                EnableTopLevelWindow(form, *(byte*)((byte*)enableWindowData + 2 * sizeof(void*)));
             }
         }
     }

@@ -11,7 +11,7 @@ using CSharpFramework.Shapes;
 
 namespace EditorHost
 {
-  public class MainForm : Form
+  public partial class MainForm : Form
   {
     readonly TreeView _shapeTree = new TreeView();
     readonly ShapePropertyGrid _propertyGrid = new ShapePropertyGrid();
@@ -45,6 +45,7 @@ namespace EditorHost
       _createMenu.DropDownOpening += (s, e) => FillCreateMenu();
       _createMenu.DropDownItems.Add("(none)");
       menu.Items.AddRange(new ToolStripItem[] { fileMenu, editMenu, _createMenu });
+      menu.Items.Add(CreateAssetsMenu());
 
       _shapeTree.Dock = DockStyle.Left;
       _shapeTree.Width = 250;

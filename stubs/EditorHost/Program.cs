@@ -23,12 +23,15 @@ namespace EditorHost
       Application.EnableVisualStyles();
       // the editor's engine manager; the main window's view renders through it
       EditorManager.EngineManager = new ManagedFramework.VisionEngineManager();
+      // the editor's asset and profile managers, and the project they follow
+      MainForm.StartAssetManagement();
       PluginLoader loader = new PluginLoader();
       foreach (string plugin in plugins)
         loader.Load(plugin);
       using (MainForm form = new MainForm())
         Application.Run(form);
       loader.UnloadAll();
+      MainForm.StopAssetManagement();
       return 0;
     }
   }

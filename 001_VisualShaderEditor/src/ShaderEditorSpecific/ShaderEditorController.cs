@@ -1096,9 +1096,9 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 			// hint gets the file.
 			foreach (StateGroupSampler sampler in _CurrentShaderResource.Sampler_PS)
 			{
-				if (sampler.sSamplerName==Sampler)
+				if (sampler.SamplerName==Sampler)
 				{
-					sampler.sCustomTextureFilename=TextureFile;
+					sampler.CustomTextureFilename=TextureFile;
 					break;
 				}
 			}
@@ -1599,7 +1599,7 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 			}
 
 			// Resource must never exist in contrast to effect!
-			string EffectName=(templateRename==null ? CSharpFramework.Helper.FileHelper.RemoveExtension(fileName, "vsx") : templateRename);
+			string EffectName=(templateRename==null ? CSharpFramework.Helper.FileHelper.RemoveExtension(Path.GetFileName(fileName), "vsx") : templateRename);
 			this._CurrentShaderEffect=null;
 
 			// Create a new shader resource and load the attributes
@@ -1643,7 +1643,7 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 					// Search for the right shader effect it must have the same name like the saved material
 					foreach(ShaderEffect eff in _CurrentShaderLibrary.Effects)
 					{
-						if(eff.Name==CSharpFramework.Helper.FileHelper.RemoveExtension(fileName, "vsx"))
+						if(eff.Name==CSharpFramework.Helper.FileHelper.RemoveExtension(Path.GetFileName(fileName), "vsx"))
 						{
 							this.ShaderEffect=eff;
 							break;
@@ -1852,7 +1852,7 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 			NodePin InputPin=First.IsInput ? First : Second;
 			// One of the pins must be an input. If both pins are outputs or both are inputs, the
 			// same pin is picked for both roles and the link is rejected.
-			NodePin OutputPin= First.IsOutput ? First : Second;;
+			NodePin OutputPin= Second.IsOutput ? Second : First;
 
 			// Eliminate self connections
 			if (InputPin==OutputPin)
@@ -2284,8 +2284,8 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 			switch (MsgType) 
 			{
 				
-				case LogMsgType.ERRORMSG:
-				case LogMsgType.ASSERT:
+				case LogMsgType.Error:
+				case LogMsgType.FatalError:
 					_ShaderGenerationErrors.Add(new KeyValuePair<ShaderErrorType, string>(ShaderErrorType.SHADER_ERROR, sText));
 					 
 					// Call callback
@@ -2293,8 +2293,8 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 						ShaderCompileStateChanged(); 
 					return;
 
-				case LogMsgType.WARNING:
-				case LogMsgType.SEVERE:
+				case LogMsgType.Warning:
+				case LogMsgType.SeriousWarning:
 					_ShaderGenerationErrors.Add(new KeyValuePair<ShaderErrorType, string>(ShaderErrorType.SHADER_WARNING, sText));
 					 
 					// Call callback

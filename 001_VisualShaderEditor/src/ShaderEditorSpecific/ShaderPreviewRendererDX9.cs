@@ -18,6 +18,7 @@ using CSharpFramework.DockingViews;
 using VisualShaderEditor.ShaderEditorView;
 using VisualShaderEditor.ShaderEditorSpecific;
 using ShaderEditorBase;
+using Shader = ShaderEditorBase.Shader;
 using VisualShaderEditor.ShaderSpecialization;
 using VisualShaderEditor.ShaderEditorSpecific;
 using NodeSystem;
@@ -466,9 +467,9 @@ namespace VisualShaderEditor.ShaderEditorSpecific
             // If loading fails, no entry is left under SamplerName.
             try
             {
-                if (Shader.TextureType_e.TT_3d == TextureType)
+                if (Shader.TextureType_e.Texture3D == TextureType)
                     _Textures.Add(SamplerName, VolumeTexture.FromFile(_Device, FileName));
-                else if (Shader.TextureType_e.TT_cube == TextureType)
+                else if (Shader.TextureType_e.Cubemap == TextureType)
                     _Textures.Add(SamplerName, CubeTexture.FromFile(_Device, FileName));
                 else
                     _Textures.Add(SamplerName, Texture.FromFile(_Device, FileName));

@@ -219,12 +219,13 @@ namespace VisualShaderEditor.View
                             break;
                         }
                     }
-                    // An unknown tag gets a new group whose Tag is the capitalised tag.
+                    // An unknown tag gets a new group headed by the capitalised tag; its Tag stays lower
+                    // case like the designer groups', so suggestNameForSelectedTemplate matches it.
                     if (item.Group == null)
                     {
                         string displayTag = StringHelper.StartWithCapitalLetter(templateTypeTag);
                         item.Group = listViewTemplates.Groups.Add(templateTypeTag, displayTag);
-                        item.Group.Tag = displayTag;
+                        item.Group.Tag = templateTypeTag;
                     }
                     // "custom" is the fallback image from the designer stream; a .png beside the
                     // template with the same base name replaces it.

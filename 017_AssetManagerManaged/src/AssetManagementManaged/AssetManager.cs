@@ -123,6 +123,7 @@ namespace AssetManagementManaged
             Module1.allatorAssetTagManager_Initialize();
             Module1.allatorIAssetComputation_Init();
             m_bUpdateAssetTransformationsOnExport = false;
+            RegisterCallbacks();
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

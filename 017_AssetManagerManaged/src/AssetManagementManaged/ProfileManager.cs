@@ -19,8 +19,8 @@ namespace AssetManagementManaged
         {
             try
             {
-                // Init is empty, so construction never fails here; the cleanup path covers a
-                // future Init.
+                // If Init throws, Dispose runs before rethrowing so a handler already created is
+                // released.
                 this.Init();
             }
             catch
@@ -56,6 +56,7 @@ namespace AssetManagementManaged
 
         public void Init()
         {
+            m_pCallbackHandler = ProfileManagerCallbackHandler.Create(this);
         }
 
         // IProfileManager

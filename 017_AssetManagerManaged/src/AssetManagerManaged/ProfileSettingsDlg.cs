@@ -111,10 +111,11 @@ using System.Runtime.InteropServices;
       if (m_pProfileSettingsDlg != null)
       {
         Module1.DestroyWindowContainer((hkvQtWindowContainer*)m_pProfileSettingsDlg);
+        // Destroying the container deletes the dialog with it.
+        m_pProfileSettingsDlg = null;
         // this is just a fail safe!
         if (m_pProfileSettingsDlg != null)
         {
-          // Runs only if the pointer is still set after the container has been destroyed.
           Module1.DeleteProfileSettingsDlg(m_pProfileSettingsDlg, 1u);
         }
 
