@@ -16,3 +16,6 @@ namespace CSharpFramework.Commands { internal static class NamespaceMarker { } }
 namespace CSharpFramework.DockingViews { internal static class NamespaceMarker { } }
 namespace CSharpFramework.DynamicProperties.Tasks { internal static class NamespaceMarker { } }
 namespace CSharpFramework.TypeConverters { internal static class NamespaceMarker { } }
+namespace CSharpFramework.Gizmos { internal static class NamespaceMarker { } }
+namespace CSharpFramework.Visitor { internal static class NamespaceMarker { } }
+namespace CSharpFramework.Serialization.Vegetation { internal static class NamespaceMarker { } }

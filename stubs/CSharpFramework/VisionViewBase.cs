@@ -66,5 +66,11 @@ namespace CSharpFramework
     public static readonly uint White = 0xFFFFFFFF;
     public static readonly uint Grey = 0xFF808080;
     public static readonly uint Red = 0xFFFF0000;
+
+    /// <summary>The colour of the four components (0..255).</summary>
+    public static uint RGBA(int r, int g, int b, int a)
+    {
+      return (uint)(a << 24 | r << 16 | g << 8 | b);
+    }
   }
 }

@@ -22,6 +22,8 @@ namespace EditorHost
     /// </summary>
     public void Load(string assemblyFile)
     {
+      // the engine's native libraries that the plug-ins' DllImport declarations name
+      NativeLibraryStandIn.Register();
       Assembly assembly = Assembly.LoadFrom(Path.GetFullPath(assemblyFile));
       foreach (Type type in assembly.GetTypes())
       {

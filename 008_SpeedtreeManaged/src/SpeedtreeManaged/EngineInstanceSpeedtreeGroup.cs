@@ -28,7 +28,7 @@ namespace SpeedtreeManaged
 		public unsafe EngineInstanceSpeedtreeGroup()
 		{
 			// add unmanaged billboard group object
-			VTreeBillboardGroup* pGroup = (VTreeBillboardGroup*)Module1.VBaseAlloc_rel(140u);
+			VTreeBillboardGroup* pGroup = (VTreeBillboardGroup*)NativeMethods.VBaseAlloc_rel(140u);
 			// VBaseAlloc_rel may return null; only a non-null block is constructed, and m_pGroup
 			// then stays null.
 			if (pGroup != null)
@@ -41,14 +41,14 @@ namespace SpeedtreeManaged
 				}
 				catch
 				{
-					Module1.VBaseDealloc((void*)pGroup);
+					NativeMethods.VBaseDealloc_rel((void*)pGroup);
 					throw;
 				}
 			}
 			// The group is registered with the engine plug-in right after construction;
 			// DisposeObject must remove it from the same plug-in.
 			m_pGroup = pGroup;
-			Module1.VEnginePlugin_SpeedtreeEnginePlugin_AddInstanceToGroup(Module1.GetEnginePlugin_SpeedtreeEnginePlugin(), m_pGroup);
+			Module1.VEnginePlugin_SpeedtreeEnginePlugin_AddInstanceToGroup(NativeMethods.GetEnginePlugin_SpeedtreeEnginePlugin(), m_pGroup);
 		}
 
 		/// <summary>
@@ -59,7 +59,7 @@ namespace SpeedtreeManaged
 		public override unsafe void DisposeObject()
 		{
 			// remove unmanaged object
-			Module1.VEnginePlugin_SpeedtreeEnginePlugin_RemoveInstanceFromGroup(Module1.GetEnginePlugin_SpeedtreeEnginePlugin(), m_pGroup);
+			Module1.VEnginePlugin_SpeedtreeEnginePlugin_RemoveInstanceFromGroup(NativeMethods.GetEnginePlugin_SpeedtreeEnginePlugin(), m_pGroup);
 			// Cleared after removal so the instance no longer refers to the native group once it
 			// has been handed back.
 			m_pGroup = null;
@@ -125,6 +125,22 @@ namespace SpeedtreeManaged
 			_dz=dz;
 			// Resizing refreshes the box the same way a position change does.
 			UpdateBox();
+		}
+
+		/// <summary>
+		/// Writes the box of the current size around the current position into the native group.
+		/// </summary>
+		public unsafe void UpdateBox()
+		{
+			if (m_pGroup == null)
+				return;
+			float* pBox = m_pGroup->m_BoundingBox.m_data;
+			pBox[0] = _x - _dx * 0.5f;
+			pBox[1] = _y - _dy * 0.5f;
+			pBox[2] = _z - _dz * 0.5f;
+			pBox[4] = _x + _dx * 0.5f;
+			pBox[5] = _y + _dy * 0.5f;
+			pBox[6] = _z + _dz * 0.5f;
 		}
 			
 	};

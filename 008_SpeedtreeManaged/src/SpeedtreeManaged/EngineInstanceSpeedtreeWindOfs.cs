@@ -121,5 +121,19 @@ namespace SpeedtreeManaged
 			_fRandom = fRandomness;
 		}
 
+		/// <summary>
+		/// Draws one wave length along the x-axis of the orientation, and in red the randomness
+		/// (a percentage of half a wave length).
+		/// </summary>
+		public void RenderShape(VisionViewBase view, ShapeRenderMode mode)
+		{
+			Matrix3F rotation = new Matrix3F();
+			rotation.FromEuler(_yaw, _pitch, _roll);
+			Vector3F vStart = new Vector3F(_x, _y, _z);
+			Vector3F vAxis = new Vector3F(rotation.M11, rotation.M21, rotation.M31);
+			view.EngineManager.RenderLine(vStart, vStart + vAxis * _fWaveLength, VisionColors.RGBA(220, 220, 255, 255), 1.0f);
+			view.EngineManager.RenderLine(vStart, vStart + vAxis * (_fWaveLength * _fRandom / 200.0f), VisionColors.Red, 2.0f);
+		}
+
 	};
 }

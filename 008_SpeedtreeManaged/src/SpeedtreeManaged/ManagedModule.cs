@@ -20,7 +20,7 @@ namespace SpeedtreeManaged
 			// Called once on load so the engine plug-in registers its managed components before
 			// shapes are created.
 			Module1.VEnginePlugin_SpeedtreeEnginePlugin_RegisterManagedComponents(
-				Module1.GetEnginePlugin_SpeedtreeEnginePlugin());
+				NativeMethods.GetEnginePlugin_SpeedtreeEnginePlugin());
 		}
 
 		/// <summary>
@@ -31,7 +31,7 @@ namespace SpeedtreeManaged
 			// Mirrors InitManagedModule on unload; it must run against the same engine plug-in
 			// that registered the components.
 			Module1.VEnginePlugin_SpeedtreeEnginePlugin_UnregisterManagedComponents(
-				Module1.GetEnginePlugin_SpeedtreeEnginePlugin());
+				NativeMethods.GetEnginePlugin_SpeedtreeEnginePlugin());
 		}
 	}
 }

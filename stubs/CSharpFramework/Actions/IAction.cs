@@ -24,7 +24,7 @@ namespace CSharpFramework.Actions
     }
   }
 
-  public class ActionStack
+  public partial class ActionStack
   {
     readonly Stack<IAction> _undo = new Stack<IAction>();
     readonly Stack<IAction> _redo = new Stack<IAction>();
@@ -35,6 +35,12 @@ namespace CSharpFramework.Actions
     /// <summary>Runs the action and keeps it for Undo; the redo list is dropped.</summary>
     public void Add(IAction action)
     {
+      if (_group != null)
+      {
+        action.Do();
+        _group.Add(action);
+        return;
+      }
       action.Do();
       _undo.Push(action);
       Drop(_redo);

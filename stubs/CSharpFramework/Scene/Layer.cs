@@ -18,6 +18,10 @@ namespace CSharpFramework.Scene
     /// <summary>The shape whose children are the layer's top-level shapes.</summary>
     public ShapeBase Root { get; private set; }
 
+    /// <summary>The shape new shapes are added under; null for the top level.</summary>
+    [field: NonSerialized]
+    public ShapeBase ActiveShape { get; set; }
+
     /// <summary>False while the layer is locked.</summary>
     public bool Modifiable { get; set; } = true;
 

@@ -9,7 +9,9 @@ namespace CSharpFramework
     public enum Action
     {
       BeforeReset,
-      AfterReset
+      AfterReset,
+      /// <summary>The engine's resources were restored from a snapshot.</summary>
+      ResourceSnapShotRestored
     }
 
     public SceneEventArgs(Action action)

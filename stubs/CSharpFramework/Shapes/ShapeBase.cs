@@ -1,8 +1,10 @@
 // Stand-in for the editor framework: the base of all shapes (name, unique ID, hints, parent/children, links, engine instance life, serialization).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Runtime.Serialization;
+using CSharpFramework.Math;
 using CSharpFramework.Scene;
 
 namespace CSharpFramework.Shapes
@@ -20,7 +22,9 @@ namespace CSharpFramework.Shapes
     /// <summary>Other shapes may be dropped into this one as children.</summary>
     AcceptsChildTypes_Soft = 8,
     /// <summary>The shape tree shows the type's small icon.</summary>
-    TypeSmallIcon = 16
+    TypeSmallIcon = 16,
+    /// <summary>The shape's orientation matters (the view shows its axes).</summary>
+    HINT_OBJECT_ORIENTED = 32
   }
 
   public enum ShapeRenderMode
@@ -32,6 +36,19 @@ namespace CSharpFramework.Shapes
   [Serializable]
   public class ShapeCollection : List<ShapeBase>
   {
+    /// <summary>The center of the box around the positions of the 3D shapes.</summary>
+    public Vector3F Center
+    {
+      get
+      {
+        Shape3D[] shapes = this.OfType<Shape3D>().ToArray();
+        if (shapes.Length == 0)
+          return Vector3F.Zero;
+        return new Vector3F((shapes.Min(s => s.Position.X) + shapes.Max(s => s.Position.X)) * 0.5f,
+          (shapes.Min(s => s.Position.Y) + shapes.Max(s => s.Position.Y)) * 0.5f,
+          (shapes.Min(s => s.Position.Z) + shapes.Max(s => s.Position.Z)) * 0.5f);
+      }
+    }
   }
 
   [Serializable]

@@ -8,7 +8,9 @@ namespace CSharpFramework.View
     /// <summary>How the view picks the handle under the mouse.</summary>
     public enum PickType
     {
-      Circle
+      Circle,
+      /// <summary>Picked where its bitmap is drawn.</summary>
+      VISUAL
     }
 
     protected HotSpotBase(Shape3D owner, string bitmapFile, uint color, PickType pickType, float size)
