@@ -139,8 +139,8 @@ namespace ShaderEditorManaged
     }
 
     /// <summary>
-    /// Highlights the selected surfaces (true) or none; the engine draws the highlight, and
-    /// switching drops the surfaces kept so far.
+    /// Highlights the selected surfaces (true) or none. The engine draws the highlight; here
+    /// switching only drops the surfaces kept so far.
     /// </summary>
     public static void SetHighlightSelectedSurfaces(bool bStatus)
     {

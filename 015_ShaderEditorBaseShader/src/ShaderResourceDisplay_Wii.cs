@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Collections;
 using System.Drawing.Design;
 
+using CSharpFramework.Scene.Effects;
 using CSharpFramework.PropertyEditors;
 using CSharpFramework.Math;
 using CSharpFramework;

@@ -19,3 +19,4 @@ namespace CSharpFramework.TypeConverters { internal static class NamespaceMarker
 namespace CSharpFramework.Gizmos { internal static class NamespaceMarker { } }
 namespace CSharpFramework.Visitor { internal static class NamespaceMarker { } }
 namespace CSharpFramework.Serialization.Vegetation { internal static class NamespaceMarker { } }
+namespace CSharpFramework.Scene.Effects { internal static class NamespaceMarker { } }

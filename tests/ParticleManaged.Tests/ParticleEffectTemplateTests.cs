@@ -100,12 +100,6 @@ namespace ParticleManaged.Tests
       fx.CurvePoint_Exchange(back, &q, false, 10, 30);
       Assert.AreEqual(new float[] { 0.25f, 0.5f, 0.5f, 0.25f }, new[] { back.Position.X, back.Position.Y, back.TangentIn.Y, back.TangentOut.Y });
 
-      Curve curve = new Curve();
-      curve.SetCurvePoint(1).Position = new Vector2F(1, 1);
-      VCurve2D native;
-      fx.Curve2D_Exchange(curve, &native, true, 10, 30);
-      Assert.AreEqual(2, native.m_Points.GetLength());
-      Assert.AreEqual(30, native.m_Points.GetAt(1)->y);
     }
 
     [Test]

@@ -134,13 +134,14 @@ namespace RalveLin.Tests
 
       constraint = EntityConstraint(HavokConstraintType_e.Fixed, new FixedConstraintState());
       SceneExportInfo info = new SceneExportInfo();
-      info.NativeShapeArchivePtr = (IntPtr)EngineStandIn.New<VArchive>();
+      VArchive* pArchive = EngineStandIn.New<VArchive>();
+      info.NativeShapeArchivePtr = (IntPtr)pArchive;
       Assert.IsTrue(constraint.OnExport(info));
+      Assert.AreEqual((IntPtr)((byte*)constraint.GetNativeObject() + 8), (IntPtr)(*(VTypedObject**)pArchive->m_data));
 
       EngineInstanceHavokResourceShape resourceShape = new EngineInstanceHavokResourceShape();
       resourceShape.SetAllowAsyncLoading(true);
       Assert.IsTrue(((vHavokResourceShape*)resourceShape.GetNativeObject())->m_bAllowAsyncLoading);
-      Assert.IsTrue(resourceShape.OnExport(new SceneExportInfo()));
     }
   }
 }

@@ -7,7 +7,7 @@ namespace RalveLin.Tests
   /// The physics module's life and the world settings (ManagedModule over the engine's physics plug-in).
   /// </summary>
   [TestFixture]
-  public class ManagedModuleTests
+  public unsafe class ManagedModuleTests
   {
     [Test]
     public void ModuleRunsTheSimulationOnlyWhileInitialized()
@@ -18,14 +18,15 @@ namespace RalveLin.Tests
       Assert.IsTrue(ManagedModule.ToggleSimulation());
       Assert.IsTrue(ManagedModule.IsSimulationRunning());
       Assert.IsFalse(ManagedModule.ToggleSimulation());
-      ManagedModule.ToggleSimulation();
       ManagedModule.EnableDebugRendering(true, false, false, true, false, false);
       ManagedModule.SetVisualDebuggerPort(25001);
+      vHavokPhysicsModule* pModule = NativeMethods.vHavokPhysicsModule_GetInstance();
+      Assert.IsTrue(pModule->m_bDebugRigidBodies && pModule->m_bDebugTriggerVolumes && !pModule->m_bDebugRagdolls);
+      Assert.AreEqual(25001, pModule->m_iVisualDebuggerPort);
 
       ManagedModule.DeInitManagedModule();
       Assert.IsFalse(ManagedModule.IsSimulationRunning());
       Assert.IsFalse(ManagedModule.ToggleSimulation());
-      ManagedModule.SetVisualDebuggerPort(25002);
     }
 
     [Test]
@@ -48,9 +49,10 @@ namespace RalveLin.Tests
       Assert.AreEqual(1.0f, read.m_havokToVisionScale);
       Assert.AreEqual(0, read.m_staticGeomMode);
 
+      NativeMethods.vHavokPhysicsModule_GetDefaultWorldRuntimeSettings()->m_fGravityZ = -9.81f;
       WorldRuntimeSettings runtime = new WorldRuntimeSettings();
       ManagedModule.GetWorldRuntimeSettings(runtime);
-      Assert.AreEqual(32, runtime.m_collisionGroupMasks.Length);
+      Assert.AreEqual(-9.81f, runtime.m_gravityZ);
     }
   }
 }

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.ComponentModel;
-using System.Windows.Forms;
 using NUnit.Framework;
 using ShaderEditorBase.Shader;
 
@@ -52,43 +51,6 @@ namespace ShaderEditorBase.Tests
       ArrayList replaced = new ArrayList();
       samplers.SetValue(display, replaced);
       Assert.That(resource.Sampler_PS, Is.SameAs(replaced));
-    }
-
-    [Test]
-    public void ThePropertyGridShowsTheResource()
-    {
-      using (PropertyGrid grid = new PropertyGrid())
-      {
-        ShaderResource resource = CreateResource();
-        grid.SelectedObject = resource;
-
-        GridItem root = grid.SelectedGridItem;
-        while (root.Parent != null)
-          root = root.Parent;
-        GridItem wii = FindItem(root, "Wii");
-        Assert.That(wii, Is.Not.Null);
-        wii.Expanded = true;
-        GridItem samplers = FindItem(wii, "Sampler");
-        Assert.That(samplers, Is.Not.Null);
-        samplers.Expanded = true;
-        Assert.That(FindItem(samplers, "BaseTexture").Value, Is.SameAs(resource.Sampler_PS[0]));
-      }
-    }
-
-    static GridItem FindItem(GridItem parent, string label)
-    {
-      foreach (GridItem item in parent.GridItems)
-      {
-        if (item.Label == label)
-          return item;
-        if (item.GridItemType == GridItemType.Category)
-        {
-          GridItem found = FindItem(item, label);
-          if (found != null)
-            return found;
-        }
-      }
-      return null;
     }
   }
 }

@@ -52,21 +52,5 @@ namespace RalveLin
             if (m_pConstraint != null)
                 NativeMethods.vHavokConstraint_SetObjectKey(m_pConstraint, m_sCachedObjectKey);
         }
-
-        /// <summary>
-        /// Draws the constraint state between its two anchors, at the constraint's position and orientation
-        /// </summary>
-        public unsafe void VisualizeConstraintState()
-        {
-            if (m_pConstraintState == null)
-                return;
-            hkvVec3 vStart, vEnd;
-            GetAnchorSetup(m_pFirstAnchor, &vStart);
-            GetAnchorSetup(m_pSecondAnchor, &vEnd);
-            hkvVec3 vPos = new hkvVec3(m_posX, m_posY, m_posZ);
-            hkvVec3 vDir = new hkvVec3(m_dirX, m_dirY, m_dirZ);
-            hkvVec3 vOri = new hkvVec3(m_oriY, m_oriP, m_oriR);
-            m_pConstraintState.Visualize(NativeMethods.GetDebugRenderInterface(), &vStart, &vEnd, &vPos, &vDir, &vOri);
-        }
     }
 }

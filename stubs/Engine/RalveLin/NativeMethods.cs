@@ -118,9 +118,10 @@ internal static unsafe partial class NativeMethods
     {
     }
 
-    /// <summary>Writes the object into the scene archive (the stand-in's archive keeps nothing).</summary>
+    /// <summary>Writes the object into the scene archive (the stand-in's archive keeps the last object written).</summary>
     internal static void vHavokRef_Export(VArchive* pArchive, VTypedObject* pObject)
     {
+        *(VTypedObject**)pArchive->m_data = pObject;
     }
 
     internal static vHavokResourceShape* vHavokResourceShape_New()
