@@ -1,5 +1,4 @@
 using CSharpFramework;
-using SpeedtreeManaged;
 
 namespace SpeedtreeEditorPlugin
 {

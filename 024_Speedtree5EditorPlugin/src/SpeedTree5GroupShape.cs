@@ -739,6 +739,10 @@ namespace Speedtree5EditorPlugin
 			// The hot spot belongs to the selected original in the active view; the clone builds
 			// its own when selected.
 			catLightGridInstance._hotSpotLightGridOfs = null;
+			// The caches and the tree selection are the original's: the clone builds its own.
+			catLightGridInstance._selectedSpeedtrees = null;
+			catLightGridInstance.InvalidateInstances();
+			catLightGridInstance.InvalidateLocalBox();
 			return catLightGridInstance;
 		}
 

@@ -112,7 +112,7 @@ namespace Speedtree5EditorPlugin
 				Vector3F pos = instance.Position;
 				// the height of the pivot above the lowest point of the tree
 				float fBottom = mode == DropToFloorMode.BoundingBox ? pos.Z - instance.AbsoluteBoundingBox.Z1 : 0.0f;
-				Vector3F start = new Vector3F(pos.X, pos.Y, pos.Z - fBottom);
+				Vector3F start = pos;
 				Vector3F end = new Vector3F(start.X, start.Y, start.Z - EditorManager.Settings.MaxPickingDistance);
 				float fFloor;
 				if (!TraceFloor(start, end, colliderShapes, out fFloor))

@@ -42,6 +42,7 @@ namespace EditorHost
       _redoItem.Click += (s, e) => EditorManager.Actions.Redo();
       editMenu.DropDownItems.AddRange(new ToolStripItem[] { _undoItem, _redoItem, _linkMenu, _unlinkMenu });
       editMenu.DropDownOpening += (s, e) => FillLinkMenus();
+      InitOperationsMenu(editMenu);
       _createMenu.DropDownOpening += (s, e) => FillCreateMenu();
       _createMenu.DropDownItems.Add("(none)");
       menu.Items.AddRange(new ToolStripItem[] { fileMenu, editMenu, _createMenu });
@@ -100,6 +101,11 @@ namespace EditorHost
 
     void SelectShape(ShapeBase shape)
     {
+      // Ctrl adds the shape to the selection
+      ShapeCollection selection = (ModifierKeys & Keys.Control) != 0 ? EditorManager.SelectedShapes : new ShapeCollection();
+      if (shape != null && !selection.Contains(shape))
+        selection.Add(shape);
+      EditorManager.SelectedShapes = selection;
       _propertyGrid.SelectedObject = shape;
       _view.SelectedShape = shape;
       _view.Invalidate();

@@ -23,6 +23,7 @@ namespace EditorHost
       Application.EnableVisualStyles();
       // the editor's engine manager; the main window's view renders through it
       EditorManager.EngineManager = new ManagedFramework.VisionEngineManager();
+      EditorManager.RendererNodeManager = new ManagedFramework.VisionRendererNodeManager();
       // the editor's asset and profile managers, and the project they follow
       MainForm.StartAssetManagement();
       PluginLoader loader = new PluginLoader();

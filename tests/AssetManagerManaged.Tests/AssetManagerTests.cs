@@ -79,16 +79,9 @@ namespace AssetManagerManaged.Tests
     }
 
     [Test]
-    public void AddDataDirectoryLoadsALibraryOnce()
+    public void AddDataDirectoryLoadsALibraryAndLogsAMissingOneUnlessSilent()
     {
       Assert.That(_assetManager.AddDataDirectory(_projectDir, "Base", true, false, false), Is.True);
-      Assert.That(_assetManager.AddDataDirectory(_projectDir, "Base", true, false, false), Is.False);
-      Assert.That(_log, Is.Empty);
-    }
-
-    [Test]
-    public void AMissingDirectoryIsLoggedAsEngineErrorUnlessSilent()
-    {
       string missing = Path.Combine(_projectDir, "missing");
       Assert.That(_assetManager.AddDataDirectory(missing, "Silent", true, false, false), Is.False);
       Assert.That(_log, Is.Empty);

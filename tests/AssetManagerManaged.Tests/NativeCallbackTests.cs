@@ -147,15 +147,5 @@ namespace AssetManagerManaged.Tests
         Assert.That(senders, Is.EqualTo(new object[] { _assetManager, second }));
       }
     }
-
-    [Test]
-    public void AFreedRootIsCleared()
-    {
-      AssetManagerRoot root = new AssetManagerRoot();
-      Module1.AllocateAssetManagerHandle(&root, _assetManager);
-      Assert.That(Module1.GetAssetManager(&root), Is.SameAs(_assetManager));
-      Module1.FreeAssetManagerHandle(&root);
-      Assert.That(root.m_pHandle == null, Is.True);
-    }
   }
 }

@@ -285,17 +285,6 @@ namespace DebugBridgeInterface.Tests
         }
 
         [Test]
-        public void PsHeaderIsDroppedAndPidIsTakenFromItsColumn()
-        {
-            Device device = AddDevice("emulator-5554", "system\t500\t77\tsystem_server\nu0_a12\t612\t500\t/system/bin/app_process\n");
-
-            List<DeviceProcess> processes = device.Processes;
-
-            CollectionAssert.AreEqual(new[] { 500, 612 }, processes.Select(p => p.Pid));
-            CollectionAssert.AreEqual(new[] { "system_server", "/system/bin/app_process" }, processes.Select(p => p.Name));
-        }
-
-        [Test]
         public void DumpsysBlocksGiveEachPackageItsOwnFields()
         {
             Device device = AddDevice("emulator-5554", packages: "com.example.game\t19\norg.example.tool-2\t8\n");

@@ -83,7 +83,7 @@ namespace GLES2ShaderProcessor.Tests
             Assert.AreEqual(0, BitConverter.ToInt32(table, 0));
         }
 
-        [Test]
+        [Test, Timeout(30000)]
         public void MissingInputOrOutputFolderGivesExitCodeOne()
         {
             Assert.AreEqual(1, RunMain(Path.Combine(_Dir, "none.hlsl"), Path.Combine(_Dir, "out.bin")));

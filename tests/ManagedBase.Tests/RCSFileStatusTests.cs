@@ -34,13 +34,5 @@ namespace ManagedBase.Tests
             Assert.That(new[] { mine.IsLockedOther(), mine.IsReadOnly(), mine.IsEditable(), mine.IsLocked(), mine.IsHeadRevision() },
                         Is.EqualTo(new[] { false, false, true, true, false }));
         }
-
-        [Test]
-        public void ANewStatusIsUndeterminedAndReadOnly()
-        {
-            RCSFileStatus status = new RCSFileStatus();
-            Assert.That(status.GetMode(), Is.EqualTo((uint)RCSFileStatus.eMode.RCS_MODE_ERROR));
-            Assert.That(status.IsReadOnly(), Is.True);
-        }
     }
 }

@@ -227,5 +227,19 @@ namespace ManagedFramework.Tests
       set.Dispose();
       Assert.AreEqual(0, pSet->m_iRefCount);
     }
+
+    [Test]
+    public void RendererNodes_APostprocessorIsEnabledOnlyWithAnActiveNativeComponent()
+    {
+      VisionRendererNodeManager nodes = new VisionRendererNodeManager();
+      ShapeComponent postprocessor = new ShapeComponent("VPostProcessGlow");
+      Assert.IsFalse(nodes.GetPostprocessorEnabled(postprocessor));
+
+      VPostProcessingBaseComponent* pComponent = EngineStandIn.New<VPostProcessingBaseComponent>();
+      postprocessor.NativePtr = (IntPtr)pComponent;
+      Assert.IsFalse(nodes.GetPostprocessorEnabled(postprocessor));
+      pComponent->m_bActive = 1;
+      Assert.IsTrue(nodes.GetPostprocessorEnabled(postprocessor));
+    }
   }
 }

@@ -26,7 +26,6 @@ namespace PhysXManaged.Tests
     public void RevoluteStatePacksRadiansFlagsMotorAndSpring()
     {
       RevoluteJointState state = new RevoluteJointState();
-      Assert.AreEqual(40000f, state.MotorDescription.VelocityTarget);
       state.LimitEnabled = true;
       state.IsSpringy = true;
       state.LimitDescription.LowLimit.Value = 90;

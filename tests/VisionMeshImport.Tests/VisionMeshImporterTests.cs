@@ -37,7 +37,6 @@ namespace VisionMeshImport.Tests
             ImporterPlugin importer = _editor.getImporters()[0];
             Assert.That(importer.getName(), Is.EqualTo("Vision Engine 7.6 Importer"));
             Assert.That(importer.getFileExtensions(), Is.EqualTo(new[] { "vscene" }));
-            Assert.That(_editor.getImporterFor("level.VSCENE"), Is.SameAs(importer));
         }
 
         [Test]

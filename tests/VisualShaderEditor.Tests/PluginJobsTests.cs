@@ -115,6 +115,8 @@ namespace VisualShaderEditor.Tests
             constant.GetPropertyByName("Value").Value = "0.25";
             Connect(constant, "Result", multiply, "A");
             Connect(multiply, "Result", output, "Color");
+            Controller.VSEShaderProperties.PassType = PassType_e.TransparentPass;
+            Controller.VSEShaderProperties.CreateSkinningShader = true;
             Controller.Save(true);
             string path = Controller.GetShaderSavePath();
             string code = Controller.ShaderResource.PixelShaderSource;
@@ -127,6 +129,8 @@ namespace VisualShaderEditor.Tests
             Assert.That(graph.ConnectionsInOrder.Select(c => c.Key.GUID), Is.EqualTo(new[] { multiply.GetInputByName("A").GUID, output.GetInputByName("Color").GUID }));
             Assert.That(((ShaderCommand)graph.GetNodeByGUID(constant.GUID)).GetPropertyByName("Value").Value, Is.EqualTo("0.25"));
             Assert.That(Controller.ShaderResource.PixelShaderSource, Is.EqualTo(code));
+            Assert.That(Controller.ShaderResource.VertexShaderSource, Does.Contain("#define SKINNING 1"));
+            Assert.That(Controller.VSEShaderProperties.PassType, Is.EqualTo(PassType_e.TransparentPass));
             Assert.That(Controller.Dirty, Is.False);
         }
 

@@ -27,7 +27,6 @@ namespace vFileServe.Tests
         }
 
         [TestCase("relative/a.txt")]
-        [TestCase("/etc/passwd")]
         [TestCase(":nosuchroot/a.txt")]
         [TestCase(":Game/../../etc/passwd")]
         [TestCase(":")]

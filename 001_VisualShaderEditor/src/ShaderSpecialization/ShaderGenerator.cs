@@ -89,6 +89,12 @@ namespace VisualShaderEditor.ShaderSpecialization
                 if (command.GlobalDefinition.Length > 0)
                     AddUnique(globals, Substitute(command.GlobalDefinition, command));
             }
+            // The shader properties: skinning builds the skinned vertex shader, the pass type goes to the technique
+            VSEShaderProperties properties = EditorPlugin.Instance != null && EditorPlugin.Instance.ShaderEditorController != null ? EditorPlugin.Instance.ShaderEditorController.VSEShaderProperties : null;
+            if (properties != null && properties.CreateSkinningShader)
+                AddUnique(defines, "SKINNING");
+            if (properties != null && Effect != null && Effect.Techniques.Count > 0)
+                ((ShaderTechnique)Effect.Techniques[0]).PassType = properties.PassType;
             StringBuilder defineText = new StringBuilder();
             foreach (string define in defines)
                 defineText.Append("#define ").Append(define).Append(" 1").AppendLine();

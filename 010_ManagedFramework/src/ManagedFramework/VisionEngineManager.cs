@@ -12,12 +12,12 @@ namespace ManagedFramework
   /// </summary>
   public class VisionEngineManager : IEngineManager
   {
-    private int m_hWnd;
+    private nint m_hWnd;
 
     /// <summary>
     /// The window the engine renders into; 0 when the view is gone.
     /// </summary>
-    public void SetHWND(int hWnd)
+    public void SetHWND(nint hWnd)
     {
       m_hWnd = hWnd;
       VisionApp_SetHWND(hWnd);

@@ -41,7 +41,7 @@ namespace ManagedFramework
         // Reading Handle forces creation of the window so the engine gets a valid HWND to render
         // into.
         IntPtr hWnd = this.Handle;
-        defaultEngineManager.SetHWND(hWnd.ToInt32());
+        defaultEngineManager.SetHWND(hWnd);
 
         bRes = true;
       }

@@ -23,8 +23,7 @@ namespace VisionEditorPlugin.Dialogs
 			Text = "Speedtree instances";
 			FormBorderStyle = FormBorderStyle.FixedToolWindow;
 			ShowInTaskbar = false;
-			StartPosition = FormStartPosition.Manual;
-			ClientSize = new Size(180, 230);
+			ClientSize = new Size(200, 230);
 
 			_addButton = AddRadioButton("Add trees (modifier + click)", 8);
 			_addButton.CheckedChanged += (sender, e) => { if (_addButton.Checked) SetSpeedtreeAddContext(); };
@@ -47,7 +46,8 @@ namespace VisionEditorPlugin.Dialogs
 		{
 			RadioButton button = new RadioButton();
 			button.Text = text;
-			button.Bounds = new Rectangle(8, y, 164, 22);
+			button.Location = new Point(8, y);
+			button.AutoSize = true;
 			Controls.Add(button);
 			return button;
 		}

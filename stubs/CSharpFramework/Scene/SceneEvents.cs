@@ -73,16 +73,22 @@ namespace CSharpFramework
       SceneEvent?.Invoke(null, e);
     }
 
-    /// <summary>The selected shapes: the active view's selection.</summary>
+    static ShapeCollection s_selectedShapes;
+
+    /// <summary>The selected shapes: the active view's selection, with the shapes the host selected beside it.</summary>
     public static ShapeCollection SelectedShapes
     {
       get
       {
         ShapeCollection shapes = new ShapeCollection();
-        if (ActiveView != null && ActiveView.SelectedShape != null)
-          shapes.Add(ActiveView.SelectedShape);
+        ShapeBase selected = ActiveView != null ? ActiveView.SelectedShape : null;
+        if (selected != null && s_selectedShapes != null && s_selectedShapes.Contains(selected))
+          shapes.AddRange(s_selectedShapes);
+        else if (selected != null)
+          shapes.Add(selected);
         return shapes;
       }
+      set { s_selectedShapes = value; }
     }
   }
 }

@@ -296,7 +296,7 @@ internal unsafe partial class Module1
         allatorAssetBrowserDlg* pDlg = CreateWidget<allatorAssetBrowserDlg>(hParent, list);
         if (selectedAsset != null)
             SelectAsset(pDlg, selectedAsset);
-        list.DoubleClick += (s, e) => PickAssets(pDlg, list.SelectedItems.Cast<string>().ToArray());
+        list.DoubleClick += (s, e) => { if (list.SelectedItems.Count > 0) PickAssets(pDlg, list.SelectedItems.Cast<string>().ToArray()); };
         return pDlg;
     }
 

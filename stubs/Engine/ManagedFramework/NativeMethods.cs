@@ -30,15 +30,15 @@ namespace ManagedFramework
 
     #region Application (the engine renders into the view's window)
 
-    static int s_hWnd;
+    static nint s_hWnd;
     static VisBaseEntity_cl* s_pMainCamera;
 
-    internal static void VisionApp_SetHWND(int hWnd)
+    internal static void VisionApp_SetHWND(nint hWnd)
     {
       s_hWnd = hWnd;
     }
 
-    internal static bool VisionApp_InitEngine(int hWnd)
+    internal static bool VisionApp_InitEngine(nint hWnd)
     {
       s_pMainCamera = VisBaseEntity_cl.Create();
       return true;

@@ -56,6 +56,14 @@ static partial class NativeMethods
             VTreeModel* pModel = EngineStandIn.New<VTreeModel>();
             for (int i = 0; i < filename.Length && i < 259; i++)
                 pModel->m_szFilename[i] = (byte)filename[i];
+            if (p0->m_iModelCount >= 64 && (p0->m_iModelCount & (p0->m_iModelCount - 1)) == 0)
+            {
+                // the table is full: twice the slots
+                VTreeModel** ppModels = (VTreeModel**)EngineStandIn.Alloc(2 * p0->m_iModelCount * sizeof(VTreeModel*));
+                for (int i = 0; i < p0->m_iModelCount; i++)
+                    ppModels[i] = p0->m_ppModels[i];
+                p0->m_ppModels = ppModels;
+            }
             p0->m_ppModels[p0->m_iModelCount++] = pModel;
             return pModel;
         }
