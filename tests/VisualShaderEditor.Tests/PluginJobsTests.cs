@@ -1,4 +1,7 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -8,6 +11,8 @@ using CSharpFramework.BaseTypes;
 using CSharpFramework.DynamicProperties;
 using CSharpFramework.Scene;
 using NodeSystem.Model;
+using NodeSystem.View;
+using VisualShaderEditor.View;
 using NUnit.Framework;
 using ShaderEditorBase.Shader;
 using VisualShaderEditor.ShaderEditorSpecific;
@@ -58,6 +63,29 @@ namespace VisualShaderEditor.Tests
         }
 
         [Test]
+        public void TheCreationDialogSuggestsANameWithTheTemplatesTag()
+        {
+            string templates = Path.Combine(ProjectDir, "Templates");
+            Directory.CreateDirectory(templates);
+            File.WriteAllText(Path.Combine(templates, "Water.custom.vsx"), "");
+            ShaderEffectLib library = new ShaderEffectLib("Library.ShaderLib");
+            library.FullPath = Path.Combine(ProjectDir, "Library.ShaderLib");
+            using (ShaderCreation dialog = new ShaderCreation(library) { AbsTemplateDir = templates })
+            {
+                BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                typeof(ShaderCreation).GetMethod("prepareTemplateList", flags).Invoke(dialog, null);
+                ListView list = (ListView)typeof(ShaderCreation).GetField("listViewTemplates", flags).GetValue(dialog);
+                dialog.Show();
+                list.Items.Cast<ListViewItem>().Single(i => i.Text == "Water.custom").Selected = true;
+                // a name that already ends in the tag of a group made at run time keeps it once
+                ((TextBox)typeof(ShaderCreation).GetField("textBoxShaderName", flags).GetValue(dialog)).Text = "Lake.custom";
+                string name = (string)typeof(ShaderCreation).GetMethod("suggestNameForSelectedTemplate", flags).Invoke(dialog, new object[] { "" });
+                Assert.That(name, Is.EqualTo("Lake.custom.vsx"));
+                Assert.That(dialog.SelectedTemplate, Is.EqualTo(Path.Combine(templates, "Water.custom.vsx")));
+            }
+        }
+
+        [Test]
         public void EditingTheGraphConnectsBreaksDeletesAndFilters()
         {
             NewShader("Edited");
@@ -74,9 +102,44 @@ namespace VisualShaderEditor.Tests
             Assert.That(graph.Nodes, Is.EquivalentTo(new Node[] { color, output }));
             Assert.That(graph.Connections, Is.Empty);
 
+            TreeNodeCollection groups = EditorPlugin.Instance.GraphEditor.ShaderNodes.Nodes;
             EditorPlugin.Instance.GraphEditor.ApplyFilterToTree("Particle");
-            Assert.That(EditorPlugin.Instance.GraphEditor.SelectedFilter, Is.EqualTo("Particle"));
+            Assert.That(groups.Cast<TreeNode>().Select(n => n.Text), Has.No.Member("Texture (Material)"));
             EditorPlugin.Instance.GraphEditor.ApplyFilterToTree("Forward");
+            Assert.That(groups.Cast<TreeNode>().Select(n => n.Text), Has.Member("Texture (Material)"));
+        }
+
+        [Test]
+        public void DuplicatingOneOrSeveralNodesAndZooming()
+        {
+            NewShader("Duplicated");
+            ShaderCommand color = Add("Color"), add = Add("Add");
+            Connect(color, "Result", add, "A");
+            color.GetPropertyByName("Color").Value = "0,1,0,1";
+            NodeViewControl view = EditorPlugin.Instance.GraphEditor.ViewControl;
+            MethodInfo processCmdKey = typeof(NodeViewControl).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
+            Graph graph = EditorPlugin.Instance.Graph;
+
+            Controller.GetNodeControlByNode(color).Active = true;
+            processCmdKey.Invoke(view, new object[] { new Message(), Keys.Control | Keys.D });
+            ShaderCommand copy = graph.Nodes.OfType<ShaderCommand>().Last();
+            Assert.That(graph.Nodes.Count, Is.EqualTo(3));
+            Assert.That(copy.Type, Is.EqualTo("Color"));
+            Assert.That(copy.GetPropertyByName("Color").Value, Is.EqualTo("0,1,0,1"));
+
+            List<NodeControl> selection = (List<NodeControl>)typeof(NodeViewControl).GetField("_Selection", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            selection.Clear();
+            selection.Add(Controller.GetNodeControlByNode(color));
+            selection.Add(Controller.GetNodeControlByNode(add));
+            processCmdKey.Invoke(view, new object[] { new Message(), Keys.Control | Keys.D });
+            Assert.That(graph.Nodes.Count, Is.EqualTo(5));
+            Assert.That(graph.Connections.Count, Is.EqualTo(2), "the copies keep the connection between them");
+
+            int level = view.ZoomLevel;
+            typeof(GraphEditor).GetMethod("toolStripZoomInButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(EditorPlugin.Instance.GraphEditor, new object[] { null, EventArgs.Empty });
+            Assert.That(view.ZoomLevel, Is.EqualTo(level + 1));
+            typeof(GraphEditor).GetMethod("toolStripZoomStdButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(EditorPlugin.Instance.GraphEditor, new object[] { null, EventArgs.Empty });
+            Assert.That(view.ZoomLevel, Is.EqualTo(level));
         }
 
         [Test]
@@ -105,6 +168,17 @@ namespace VisualShaderEditor.Tests
             Assert.That(Controller.ShaderResource.VertexShaderSource, Does.Contain("VS_OUT vs_main(VS_IN In)"));
             Assert.That(Controller.WorstError, Is.Not.EqualTo(ShaderErrorType.SHADER_ERROR));
             Assert.That(File.Exists(Path.Combine(ProjectDir, "Library.ShaderLib")), Is.True);
+
+            // The compiler's log messages set the compile state
+            int changes = 0;
+            ShaderCompileStateChanged counter = () => changes++;
+            Controller.ShaderCompileStateChanged += counter;
+            Controller.HandleLogMessage(ManagedBase.LogManaged.LogMsgType.SeriousWarning, "slow", 0, "");
+            Assert.That(Controller.WorstError, Is.EqualTo(ShaderErrorType.SHADER_WARNING));
+            Controller.HandleLogMessage(ManagedBase.LogManaged.LogMsgType.FatalError, "broken", 0, "");
+            Assert.That(Controller.WorstError, Is.EqualTo(ShaderErrorType.SHADER_ERROR));
+            Controller.ShaderCompileStateChanged -= counter;
+            Assert.That(changes, Is.EqualTo(2));
         }
 
         [Test]
@@ -176,7 +250,7 @@ namespace VisualShaderEditor.Tests
             NewShader("Applied");
             Connect(Add("Color"), "Result", Add("Output"), "Color");
             Material material = new Material(null, "Stone");
-            EditorManager.SelectedMaterialList = new ArrayList { material };
+            ShaderEditorPlugin.Dialogs.SurfaceShaderAssignmentDlg.Me.AssignMaterial(material, false);
 
             Controller.ApplyShaderToSelectedMaterials(ShaderEditorController.TextureUsage.DO_NOT_USE_CUSTOM_TEXTURE);
             Assert.That(material.Shader.EffectName, Is.EqualTo("Applied"));
