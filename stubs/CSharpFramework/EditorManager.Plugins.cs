@@ -70,7 +70,7 @@ namespace CSharpFramework
 
     public static DialogResult ShowMessageBox(string text)
     {
-      return ShowMessageBox(text, "vForge", MessageBoxButtons.OK, MessageBoxIcon.Information);
+      return ShowMessageBox(text, "Editor", MessageBoxButtons.OK, MessageBoxIcon.Information);
     }
 
     /// <summary>The folder of that kind.</summary>
