@@ -702,6 +702,9 @@ namespace vFileServeBase
                 // removed.
                 int newRowToSelect = Math.Max(rowToSelect - 1, 0);
 
+                // A name edit in progress is dropped first, so the grid does not end it on the
+                // removed row.
+                dataGridView_Roots.CancelEdit();
                 _rootDirs.RemoveAt(rowToSelect);
 
                 //Select the next row

@@ -189,12 +189,13 @@ namespace GLES2ShaderProcessor
             }
 
             // This retries the writes on IOException until they succeed, the same way the read does.
+            // The table is written first, so a failed run leaves the shader as it was.
             while (true)
             {
                 try
                 {
-                    File.WriteAllLines(_ShaderFileName, _Lines);
                     File.WriteAllBytes(_OutputFileName, BinaryData.ToArray());
+                    File.WriteAllLines(_ShaderFileName, _Lines);
                     break;
                 }
                 catch (FileNotFoundException)

@@ -84,13 +84,14 @@ namespace GLES2ShaderProcessor.Tests
         }
 
         [Test, Timeout(30000)]
-        public void MissingInputOrOutputFolderGivesExitCodeOne()
+        public void MissingInputOrOutputFolderGivesExitCodeOneAndLeavesTheShader()
         {
             Assert.AreEqual(1, RunMain(Path.Combine(_Dir, "none.hlsl"), Path.Combine(_Dir, "out.bin")));
 
             string shader = Path.Combine(_Dir, "test.hlsl");
             File.WriteAllText(shader, "float4 Color : register(c0);\n");
             Assert.AreEqual(1, RunMain(shader, Path.Combine(_Dir, "missing", "out.bin")));
+            Assert.AreEqual("float4 Color : register(c0);\n", File.ReadAllText(shader));
         }
     }
 }

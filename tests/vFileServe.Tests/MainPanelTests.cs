@@ -323,6 +323,20 @@ namespace vFileServe.Tests
         }
 
         [Test]
+        public void RemoveRootDuringNameEdit_RemovesItOnce()
+        {
+            _panel.RemoveAllRootDirectories();
+            _panel.RootDirs.Add(new RootDir("game", "/data/game"));
+            _panel.RootDirs.Add(new RootDir("base", "/data/base"));
+            var grid = Host.Field<DataGridView>(_panel, "dataGridView_Roots");
+            grid.CurrentCell = grid.Rows[1].Cells[0];
+            grid.BeginEdit(true);
+
+            Host.Field<ToolStripButton>(_panel, "removeRootButton").PerformClick();
+            Assert.AreEqual("game", _panel.RootDirs.Single().Name);
+        }
+
+        [Test]
         public void ActivityLog_FiltersAndClearAll()
         {
             // The activity log is kept off on Mono to save memory; this runs the path it takes elsewhere.

@@ -37,7 +37,7 @@ namespace RalveLin
         }
 
         /// <summary>
-        /// Visualizes this constraint in a vForge 3D view; draws nothing by default
+        /// Visualizes this constraint in a 3D view; draws nothing by default
         /// </summary>
         public unsafe virtual void Visualize(IVRenderInterface* pRenderer, hkvVec3* startPos, hkvVec3* endPos, hkvVec3* constraintPos,
             hkvVec3* constraintDir, hkvVec3* constraintOri)
