@@ -26,7 +26,7 @@ namespace EditorHost
     public MainForm()
     {
       Text = "Editor";
-      Width = 1100;
+      Width = 1250;
       Height = 700;
 
       MenuStrip menu = new MenuStrip();

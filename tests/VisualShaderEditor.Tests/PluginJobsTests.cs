@@ -29,8 +29,7 @@ namespace VisualShaderEditor.Tests
         public void StartBuildsPanelsPaletteAndHooks()
         {
             EditorPlugin plugin = EditorPlugin.Instance;
-            TabControl.TabPageCollection tabs = EditorManager.ApplicationLayout.DockingArea.TabPages;
-            Assert.That(tabs.Cast<TabPage>().Select(t => t.Controls[0]), Has.Member(plugin.GraphEditor).And.Member(plugin.ShaderProperties).And.Member(plugin.ShaderLog));
+            Assert.That(EditorManager.ApplicationLayout.DockingArea.Controls, Has.Member(plugin.GraphEditor).And.Member(plugin.ShaderProperties).And.Member(plugin.ShaderLog));
             Assert.That(plugin.GraphEditor.ShaderNodes.Nodes.Cast<TreeNode>().Select(n => n.Text), Is.EquivalentTo(new[] { "Constant", "Parameter", "Input", "Texture", "Texture (Material)", "Math", "Output" }));
             Assert.That(EditorManager.HelpSystem.GetHelpPage("Math", "vse-nodes"), Is.EqualTo("VisualShaderEditor/Nodes.htm"));
         }
@@ -148,14 +147,24 @@ namespace VisualShaderEditor.Tests
             NewShader("Props");
             ShaderCommand color = Add("Color");
             Connect(color, "Result", Add("Output"), "Color");
-            Controller.CurrentSelectedCommand = color;
-            DynamicPropertyCollection properties = Controller.GetPropertiesForCommand(color);
+            MainForm.Show();
+            Controller.GetNodeControlByNode(color).Active = true;   // a click on the node
+            // the graph and the panel are docked side by side: both stay visible
+            Assert.That(EditorPlugin.Instance.GraphEditor.Visible && EditorPlugin.Instance.ShaderProperties.Visible, Is.True);
 
-            TypeDescriptor.GetProperties(properties)["Color"].SetValue(properties, new Color4F { R = 0, G = 0.5f, B = 1, A = 1 });
+            GridItem item = EditorPlugin.Instance.ShaderProperties.PropertyGrid.SelectedGridItem;
+            while (item.Parent != null)
+                item = item.Parent;
+            item = item.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).Single(i => i.Label == "Color");
+            // what the grid does with the text the user types
+            object[] args = { "0, 0.5, 1, 1", null };
+            item.GetType().GetMethod("SetValue", new[] { typeof(object), typeof(string).MakeByRefType() }).Invoke(item, args);
+            MainForm.Hide();
 
             Assert.That(color.GetPropertyByName("Color").Value, Is.EqualTo("0,0.5,1,1"));
             Assert.That(Controller.ShaderResource.PixelShaderSource, Does.Contain("Result = float4(0,0.5,1,1);"));
             Assert.That(Controller.Dirty, Is.True);
+            Assert.That(TypeDescriptor.GetConverter(item.Value).ConvertToString(item.Value), Is.EqualTo("0, 0.5, 1, 1"));
         }
 
         [Test]

@@ -25,19 +25,28 @@ namespace CSharpFramework.Docking
     /// <summary>Where the panel would like to be shown.</summary>
     public WeifenLuo.WinFormsUI.DockState ShowHint { get; set; }
 
-    /// <summary>Shows the form as a tab of its docking container and brings that tab to the front.</summary>
+    /// <summary>
+    /// Docks the form into its docking container, where the panels shown so far stay visible: the
+    /// first panel fills it, a bottom hint docks at the bottom, any other panel at the right.
+    /// </summary>
     public void ShowDockable()
     {
-      TabPage page = Parent as TabPage;
-      if (page == null)
+      if (Parent != DockingContainer)
       {
-        page = new TabPage(TabText ?? Text);
         FormBorderStyle = FormBorderStyle.None;
-        ShowDocked(page);
-        DockingContainer.TabPages.Add(page);
+        Dock = DockStyle.Fill;
+        foreach (Control panel in DockingContainer.Controls)
+          if (panel.Dock == DockStyle.Fill)
+            Dock = DockStyle.Right;
+        if (ShowHint == WeifenLuo.WinFormsUI.DockState.DockBottom || ShowHint == WeifenLuo.WinFormsUI.DockState.DockBottomAutoHide)
+          Dock = DockStyle.Bottom;
+        if (Dock == DockStyle.Bottom)
+          Height = 120;
+        if (Dock == DockStyle.Right)
+          Width = 250;
+        DockingContainer.Controls.Add(this);
       }
       Show();
-      DockingContainer.SelectedTab = page;
     }
 
     /// <summary>Shows the form inside the docking area.</summary>

@@ -6,9 +6,40 @@ namespace CSharpFramework.PropertyEditors
 {
   public class ShapePropertyGrid : PropertyGrid
   {
+    GridItem _itemBeforeEdit;
+    object _valueBeforeEdit;
+
     public ShapePropertyGrid()
     {
       PropertySort = PropertySort.Categorized;
+    }
+
+    /// <summary>
+    /// Keeps the value the selected item shows before it is edited: Mono's grid passes the new
+    /// value as the event's OldValue.
+    /// </summary>
+    protected override void OnSelectedGridItemChanged(SelectedGridItemChangedEventArgs e)
+    {
+      base.OnSelectedGridItemChanged(e);
+      KeepValueBeforeEdit();
+    }
+
+    protected override void OnSelectedObjectsChanged(System.EventArgs e)
+    {
+      base.OnSelectedObjectsChanged(e);
+      KeepValueBeforeEdit();
+    }
+
+    public override void Refresh()
+    {
+      base.Refresh();
+      KeepValueBeforeEdit();
+    }
+
+    void KeepValueBeforeEdit()
+    {
+      _itemBeforeEdit = SelectedGridItem;
+      _valueBeforeEdit = _itemBeforeEdit != null ? _itemBeforeEdit.Value : null;
     }
 
     /// <summary>
@@ -19,7 +50,8 @@ namespace CSharpFramework.PropertyEditors
     {
       GridItem parent = e.ChangedItem.Parent;
       object owner = parent != null && parent.GridItemType == GridItemType.Property ? parent.Value : SelectedObject;
-      EditorManager.Actions.Add(new SetPropertyAction(owner, e.ChangedItem.PropertyDescriptor.Name, e.ChangedItem.Value, e.OldValue));
+      object oldValue = e.ChangedItem == _itemBeforeEdit ? _valueBeforeEdit : e.OldValue;
+      EditorManager.Actions.Add(new SetPropertyAction(owner, e.ChangedItem.PropertyDescriptor.Name, e.ChangedItem.Value, oldValue));
       base.OnPropertyValueChanged(e);
       Refresh();
     }
