@@ -48,13 +48,5 @@ namespace CSharpFramework.Docking
       }
       Show();
     }
-
-    /// <summary>Shows the form inside the docking area.</summary>
-    public void ShowDocked(Control dockingArea)
-    {
-      Dock = DockStyle.Fill;
-      dockingArea.Controls.Add(this);
-      Show();
-    }
   }
 }
