@@ -1,4 +1,4 @@
-// Stand-in for the editor program: the main window (docking area with the view, Create menu, scene shapes, property grid, undo/redo, links, files).
+// Stand-in for the editor program: the main window (docking area with the view, Create menu, scene shapes, property grid, undo/redo, links, drop to floor, files).
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -40,7 +40,10 @@ namespace EditorHost
       _undoItem.Click += (s, e) => EditorManager.Actions.Undo();
       _redoItem.ShortcutKeys = Keys.Control | Keys.Y;
       _redoItem.Click += (s, e) => EditorManager.Actions.Redo();
-      editMenu.DropDownItems.AddRange(new ToolStripItem[] { _undoItem, _redoItem, _linkMenu, _unlinkMenu });
+      ToolStripMenuItem dropToFloorMenu = new ToolStripMenuItem("&Drop to Floor");
+      dropToFloorMenu.DropDownItems.Add("&Pivot", null, (s, e) => DropToFloor(DropToFloorMode.Pivot));
+      dropToFloorMenu.DropDownItems.Add("&Bounding Box", null, (s, e) => DropToFloor(DropToFloorMode.BoundingBox));
+      editMenu.DropDownItems.AddRange(new ToolStripItem[] { _undoItem, _redoItem, _linkMenu, _unlinkMenu, dropToFloorMenu });
       editMenu.DropDownOpening += (s, e) => FillLinkMenus();
       InitOperationsMenu(editMenu);
       _createMenu.DropDownOpening += (s, e) => FillCreateMenu();
@@ -129,7 +132,8 @@ namespace EditorHost
         layerNode.ExpandAll();
       }
       _shapeTree.EndUpdate();
-      if (selected != null && selected.ParentLayer == null)
+      // a removed shape, or one of a closed scene
+      if (selected != null && !EditorManager.Scene.Layers.Contains(selected.ParentLayer))
         selected = null;
       SelectShape(selected);
       _propertyGrid.Refresh();
@@ -227,6 +231,17 @@ namespace EditorHost
       _unlinkMenu.Enabled = _unlinkMenu.DropDownItems.Count > 0;
     }
 
+    /// <summary>Adds the drop to floor action that each selected shape gives.</summary>
+    void DropToFloor(DropToFloorMode mode)
+    {
+      foreach (ShapeBase shape in EditorManager.SelectedShapes)
+      {
+        IAction action = shape is Shape3D ? ((Shape3D)shape).GetCustomDropToFloorAction(mode, null) : null;
+        if (action != null)
+          EditorManager.Actions.Add(action);
+      }
+    }
+
     void OpenCustomFile()
     {
       OpenFileDlg dlg = new OpenFileDlg();
@@ -244,9 +259,15 @@ namespace EditorHost
       dlg.Filter = new string[] { ".scene" };
       if (dlg.ShowDialog() != DialogResult.OK)
         return;
+      LoadScene(dlg.FileName);
+    }
+
+    /// <summary>Closes the scene and loads the file in its place.</summary>
+    public void LoadScene(string fileName)
+    {
       if (!EditorManager.CloseScene())
         return;
-      EditorManager.Scene = IScene.Load(dlg.FileName);
+      EditorManager.Scene = IScene.Load(fileName);
       EditorManager.Actions.Clear();
     }
 

@@ -1,8 +1,10 @@
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using CSharpFramework;
 using CSharpFramework.Actions;
 using CSharpFramework.Math;
+using CSharpFramework.Shapes;
 using EditorHost;
 using NUnit.Framework;
 using Speedtree5EditorPlugin;
@@ -19,6 +21,7 @@ namespace Speedtree5EditorPlugin.Tests
     protected PluginLoader _loader;
     protected VisionViewBase _view;
     protected string _projectDir;
+    protected MainForm _host;
 
     [SetUp]
     public void SetUpHost()
@@ -41,9 +44,33 @@ namespace Speedtree5EditorPlugin.Tests
     public void TearDownHost()
     {
       _view.SelectedShape = null;
+      if (_host != null)
+      {
+        // the plug-in's tool window and the docking area stay for the next tests
+        foreach (Form owned in _host.OwnedForms)
+          _host.RemoveOwnedForm(owned);
+        EditorManager.ApplicationLayout.DockingArea.Parent = null;
+        _host.Close();
+      }
       EditorManager.Scene.Close();
       _loader.UnloadAll();
       Directory.Delete(_projectDir, true);
+    }
+
+    /// <summary>The editor host's main window with its engine manager, shown; its view is the active view.</summary>
+    protected void OpenHost()
+    {
+      EditorManager.EngineManager = new ManagedFramework.VisionEngineManager();
+      _host = new MainForm();
+      _host.Show();
+      _view = EditorManager.ActiveView;
+    }
+
+    /// <summary>Clicks the node of a shape of the first layer in the host's shape tree.</summary>
+    protected void SelectInHost(ShapeBase shape)
+    {
+      TreeView tree = _host.Controls.OfType<TreeView>().Single();
+      tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Tag == shape);
     }
 
     /// <summary>A group from the "Tree Group" creator, added to the scene like the Create menu does.</summary>

@@ -190,18 +190,60 @@ namespace Speedtree5EditorPlugin.Tests
     }
 
     [Test]
-    public void DropToFloor_PutsPivotOrBoxBottomOnTheFloor_Undoably()
+    public void DropToFloorFromTheHostsEditMenu_PutsPivotOrBoxBottomOnTheFloor_Undoably()
     {
+      OpenHost();
       SpeedTree5GroupShape group = CreateGroup("oak.srt");
       SpeedtreeInstance tree = AddTree(group, 0, 0);
       tree.Position = new Vector3F(0, 0, 5);
-      EditorManager.Actions.Add(group.GetCustomDropToFloorAction(DropToFloorMode.Pivot, null));
+      SelectInHost(group);
+      ToolStripItemCollection modes = ((ToolStripMenuItem)((ToolStripMenuItem)_host.MainMenuStrip.Items[1]).DropDownItems[4]).DropDownItems;
+      modes[0].PerformClick();
       Assert.AreEqual(0f, tree.Position.Z);
       EditorManager.Actions.Undo();
-      EditorManager.Actions.Add(group.GetCustomDropToFloorAction(DropToFloorMode.BoundingBox, null));
+      modes[1].PerformClick();
       Assert.AreEqual(1f, tree.Position.Z, 1e-5f);
       EditorManager.Actions.Undo();
       Assert.AreEqual(5f, tree.Position.Z);
+    }
+
+    [Test]
+    public void AfterLoadScene_NoGroupOfTheClosedSceneIsCurrent_ATreePlantedInALoadedGroupLandsThere()
+    {
+      OpenHost();
+      SpeedTree5GroupShape group = CreateGroup("oak.srt");
+      SelectInHost(group);
+      AddTree(group, 3, 4);
+      string sceneFile = Path.Combine(_projectDir, "trees.scene");
+      EditorManager.Scene.Save(sceneFile);
+      _host.LoadScene(sceneFile);
+      Assert.IsNull(SpeedTree5GroupShape.CurrentSpeedtree);
+
+      SpeedTree5GroupShape loaded = EditorManager.Scene.AllShapes.OfType<SpeedTree5GroupShape>().Single();
+      SelectInHost(loaded);
+      SpeedtreeAddContext add = (SpeedtreeAddContext)_view.CurrentContext;
+      add.OnKeyModifierChanged(KeyModifier.None, KeyModifier.Ctrl);
+      add.OnMouseClick();
+      Assert.AreEqual(2, loaded.Instances.Length);
+      Assert.AreEqual(1, group.Instances.Length);
+    }
+
+    [Test]
+    public void ReselectingAGroup_MakesTheCheckedModeActive()
+    {
+      SpeedTree5GroupShape group = CreateGroup("oak.srt");
+      SpeedtreeInstance tree = AddTree(group, 50, 0);
+      _view.SelectedShape = group;
+      Application.OpenForms.OfType<TreeInstanceContextDlg>().Single().SetSpeedtreeSelectContext();
+      _view.SelectedShape = null;
+      _view.SelectedShape = group;
+
+      SpeedtreeBaseContext pick = (SpeedtreeBaseContext)_view.CurrentContext;
+      pick.OnKeyModifierChanged(KeyModifier.None, KeyModifier.Ctrl);
+      pick.MouseX = 150;
+      pick.MouseY = 100;
+      pick.OnMouseClick();
+      CollectionAssert.AreEqual(new[] { tree }, group.CurrentSelection);
     }
 
     [Test]

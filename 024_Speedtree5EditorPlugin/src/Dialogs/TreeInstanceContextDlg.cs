@@ -114,10 +114,19 @@ namespace VisionEditorPlugin.Dialogs
 		protected override void OnVisibleChanged(EventArgs e)
 		{
 			base.OnVisibleChanged(e);
-			// without a current group the tree contexts have nothing to work on
+			// without a current group the tree contexts have nothing to work on; shown again, the
+			// checked mode is the active one
 			if (!Visible && CurrentContext is SpeedtreeBaseContext)
 			{
 				CurrentContext = new CameraMoveContext();
+			}
+			else if (Visible && _addButton.Checked)
+			{
+				SetSpeedtreeAddContext();
+			}
+			else if (Visible && _selectButton.Checked)
+			{
+				SetSpeedtreeSelectContext();
 			}
 		}
 

@@ -55,10 +55,11 @@ public static class NativeLibraryStandIn
         s_delegates.Add(load);
         s_delegates.Add(symbol);
         IntPtr handler = mono_dl_fallback_register(load, symbol, IntPtr.Zero, IntPtr.Zero);
-        // the runtime may look for libraries after this domain's managed code is gone
+        // the runtime may look for libraries after an unloaded domain's managed code is gone; not on
+        // ProcessExit: Mono's unregister frees the first entry of its list but keeps pointing at it,
+        // and the finalizers that run after ProcessExit look for libraries through that list
         EventHandler unregister = (sender, e) => mono_dl_fallback_unregister(handler);
         AppDomain.CurrentDomain.DomainUnload += unregister;
-        AppDomain.CurrentDomain.ProcessExit += unregister;
     }
 
     /// <summary>The handle of a stand-in library is its index + 1; 0 for any other library.</summary>
