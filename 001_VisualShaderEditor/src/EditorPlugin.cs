@@ -205,10 +205,12 @@ namespace VisualShaderEditor
                 {
                     _Controller.Save(false);
                 }
-                // Close still runs below even when cancelled, so material backups are restored
-                // regardless of the answer.
+                // Cancel keeps the scene open, so the controller is left open as well.
                 if (result == DialogResult.Cancel)
+                {
                     e.Cancel = true;
+                    return;
+                }
             }
             // Restore material properties & cleanup
             _Controller.Close();
