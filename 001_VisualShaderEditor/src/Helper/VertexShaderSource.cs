@@ -32,6 +32,8 @@ namespace VisualShaderEditor.Helper
         public void Reload()
         {
             _SourceCode.Reload();
+            _InclusionTags.Clear();
+            ExtractInclusionTags();
         }
 
         /// <summary>
