@@ -1571,6 +1571,9 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 			// Disable preview timer
 			this.PreviewTimerControl(false);
 
+			try
+			{
+
 			// Lock all updates
 			this._BlockUpdate=true;
 
@@ -1837,6 +1840,14 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 			{
 				throw new Exception("The shader resource doesn't exist in the shader lib which was loaded,\nprobably the shader library was manually edited which is not advised.");
 			}
+			}
+			catch (Exception)
+			{
+				// Reallow updates and the periodic preview before passing the error on
+				this._BlockUpdate=false;
+				this.PreviewTimerControl(true);
+				throw;
+			}
 		}
 			
 
@@ -1859,13 +1870,13 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 				return false;
 
 			// Check for type cast possibility -> both have custom -> first have custom
-			if (InputPin.CurrentType.Length==0)
+			if (InputPin.CurrentType.Length==0 && OutputPin.CurrentType.Length>0)
 			{
 				foreach(string aType in InputPin.ValidTypes)
 					if (_ShaderCommandFactory.ContainsPatchCode(OutputPin.CurrentType, aType))
 						return true;
 			} else
-				if (OutputPin.CurrentType.Length==0)
+				if (OutputPin.CurrentType.Length==0 && InputPin.CurrentType.Length>0)
 			{
 				foreach(string aType in OutputPin.ValidTypes)
 					if (_ShaderCommandFactory.ContainsPatchCode(aType, InputPin.CurrentType))
@@ -1974,9 +1985,9 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 			// Recalc vertex streams/tracking mask
 			if(cmd.HasAttribute("vertexstreams"))
 			{
-				// On removal the mask starts at 0, not STATIC_BITS, and comes only from the nodes'
+				// On removal the mask starts at STATIC_BITS, as on creation, and adds the nodes'
 				// attributes.
-				StreamBits_e Mask=0;
+				StreamBits_e Mask=StreamBits_e.STATIC_BITS;
 
 				foreach(ShaderCommand c in _Graph.Nodes)
 				{
