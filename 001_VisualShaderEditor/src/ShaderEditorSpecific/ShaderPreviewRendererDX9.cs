@@ -191,7 +191,8 @@ namespace VisualShaderEditor.ShaderEditorSpecific
                     if (Gradient.ShaderEffect != null)
                         Gradient.ShaderEffect.Dispose();
 
-                    Gradient.SwapChain.Dispose();
+                    if (Gradient.SwapChain != null)
+                        Gradient.SwapChain.Dispose();
 
                     PreviewGradient = Gradient;
 
@@ -236,6 +237,8 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 
             _IsRendering = true;			
 
+            try
+            {
             // test if device is lost
             if (_DeviceLost)
             {
@@ -248,9 +251,14 @@ namespace VisualShaderEditor.ShaderEditorSpecific
                         // The reset binds the first preview's window, so that preview takes the
                         // implicit swap chain and every other preview gets a new additional one.
                         _PresentParameters.DeviceWindowHandle = _Previews[0].ControlHandle;
+                        _Device.Indices = null;
+                        _Device.SetStreamSource(0, null, 0, 0);
+                        _VB2DDisplay.Dispose();
+                        _IB2DDisplay.Dispose();
                         Result r = _Device.Reset(_PresentParameters);
 
                         _DeviceLost = false;
+                        CreateDisplayBuffers();
 
                         (_Previews[0] as PreviewRendererDataDX9).SwapChain = _Device.GetSwapChain(0);
 
@@ -342,7 +350,7 @@ namespace VisualShaderEditor.ShaderEditorSpecific
                 Renderer.ShaderEffect.SetValue<float>("PreviewTime", System.Environment.TickCount * 0.001f);
                 Renderer.ShaderEffect.SetValue<float>("TimeOfDay", EditorManager.RendererNodeManager.GetCurrentTime());
                 // set fog color default
-                Renderer.ShaderEffect.SetValue<Color>("gFogColor", Color.Gray);
+                Renderer.ShaderEffect.SetValue<Color4>("gFogColor", (Color4)Color.Gray);
 
                 // set parameter
                 bool lockTaken = false;
@@ -450,7 +458,11 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 
             }
 		
-            _IsRendering = false;
+            }
+            finally
+            {
+                _IsRendering = false;
+            }
         }
 
         /// <summary>
@@ -535,6 +547,14 @@ namespace VisualShaderEditor.ShaderEditorSpecific
             // of the process.
             _Device = new Device(_D3D, 0, DeviceType.Hardware, InitialHandle, CreateFlags.FpuPreserve, _PresentParameters);
 
+            CreateDisplayBuffers();
+        }
+
+        /// <summary>
+        /// Creates and fills the 2d drawable vertex and index buffer in the default pool
+        /// </summary>
+        private void CreateDisplayBuffers()
+        {
             // create 2d vertex + index buffer
             _VB2DDisplay = new VertexBuffer(_Device, 4 * _VertexSize, Usage.None, _VertexFormat, Pool.Default);
             // 12 bytes hold six 16-bit indices.
