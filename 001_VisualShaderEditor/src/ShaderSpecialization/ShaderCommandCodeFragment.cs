@@ -106,9 +106,9 @@ namespace VisualShaderEditor.ShaderSpecialization
         public object Clone()
         {
             ShaderCommandCodeFragment Clone = new ShaderCommandCodeFragment(_PreambleSourceCode, _AdditionalInclusionTagsAsString);
-            // The clone shares this attribute dictionary, so SetAttribute on either one is seen by
-            // both.
-            Clone._Attributes = _Attributes;
+            // The clone gets its own copy of the attribute dictionary, so SetAttribute on one is not
+            // seen by the other.
+            Clone._Attributes = new System.Collections.Generic.Dictionary<string, string>(_Attributes);
             return Clone;
         }
     }
