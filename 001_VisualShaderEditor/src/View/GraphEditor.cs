@@ -570,7 +570,7 @@ namespace VisualShaderEditor.View
             else
             {
                 // The highlight state is copied to the library manager before picking starts.
-                if (SurfaceShaderAssignmentDlg.Me.GetHighlightSelected())
+                if (SurfaceShaderAssignmentDlg.Me != null && SurfaceShaderAssignmentDlg.Me.GetHighlightSelected())
                     ShaderLibManager.SetHighlightSelectedSurfaces(true);
 
                 // assign the pick handling function
