@@ -50,7 +50,7 @@ namespace RCHostManaged
                 return (false);
             // The four-byte size prefix has already been consumed when this check fails, so a
             // failed read still moves the position.
-            if (_ContentPosition + BinaryBlobSize > _Message.Size)
+            if (BinaryBlobSize < 0 || _ContentPosition + BinaryBlobSize > _Message.Size)
                 return (false);
             // A zero-size blob leaves the caller's array as it was and reads no bytes.
             if (BinaryBlobSize > 0)
