@@ -66,6 +66,9 @@ namespace RCHostManaged
                         // forever.
                         if (_currentSize < 0)
                             throw new InvalidDataException("Message size must not be negative.");
+                        // A body larger than the ring buffer could never be fully buffered either.
+                        if (_currentSize > 1024 * 64)
+                            throw new InvalidDataException("Message size exceeds the input buffer capacity.");
                         _currentState = State.READ_MESSAGE_CONTENT;
                         break;
                     case State.READ_MESSAGE_CONTENT:
