@@ -102,6 +102,11 @@ namespace RCHostManaged
       try
       {
         // Only IOException is caught; other failures, such as a denied path, pass to the caller.
+        string directory = System.IO.Path.GetDirectoryName(Path);
+        if (!string.IsNullOrEmpty(directory))
+        {
+          System.IO.Directory.CreateDirectory(directory);
+        }
         System.IO.File.WriteAllText(Path, xmlDoc.InnerXml);
 
         return true;

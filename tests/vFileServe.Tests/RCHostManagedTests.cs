@@ -26,7 +26,7 @@ namespace vFileServe.Tests
         public void SetUp()
         {
             Root = Path.Combine(Path.GetTempPath(), "vFileServe.Tests." + System.Diagnostics.Process.GetCurrentProcess().Id);
-            Directory.CreateDirectory(Path.Combine(Root, "config", "Havok"));
+            Directory.CreateDirectory(Path.Combine(Root, "config"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
         }
 
