@@ -40,10 +40,10 @@ namespace RalveLin
         public override bool GetLocalBoundingBox(ref BoundingBox bbox) 
         {
             // Returns a fixed 10-unit box, 5 units in each direction scaled by the global unit
-            // scaling, to use as a placeholder bounds. The method returns false.
+            // scaling, to use as a placeholder bounds. The method returns true.
             float dim = 5.0f * EditorManager.Settings.GlobalUnitScaling;
             bbox.Set(-dim, -dim, -dim, dim, dim, dim);
-            return false; 
+            return true; 
         }
         public override unsafe IntPtr GetNativeObject() {return new IntPtr(m_pShape);}
         /// <summary>
