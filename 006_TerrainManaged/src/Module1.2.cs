@@ -201,7 +201,7 @@ internal partial class Module1
             // the release triggers already sees the new value.
             VTextureObject* previous = (VTextureObject*)*(int*)self;
             *(int*)self = (int)pPtr;
-            if (pPtr != null) { GetResourceReferenceCount((VManagedResource*)pPtr); }
+            if (pPtr != null) { AddRef((VRefCounter*)pPtr); }
             if (previous != null) { ReleaseManagedResource((VManagedResource*)previous); }
         }
     }
