@@ -700,7 +700,7 @@ internal static unsafe partial class Module1
         }
         // The pivot offset is scaled from the box height. For example, a height of 4 and a pivot
         // of 0.5 give an offset of 2.
-        float height = *(float*)((int)pNativeModel + 156);
+        float height = *(float*)((int)pNativeModel + 168) - *(float*)((int)pNativeModel + 156);
         *(float*)((int)pNativeModel + 104) = height * fPivotHeight;
     }
 
