@@ -565,7 +565,7 @@ namespace TerrainManaged
 			// then does nothing.
 			m_pCurrentDecoModel = SetNativeModelProperties(pModel,null);
 			if (m_pCurrentDecoModel!=null)
-				Module1.GetResourceReferenceCount((VManagedResource*)m_pCurrentDecoModel);
+				Module1.AddRef((VRefCounter*)m_pCurrentDecoModel);
 		}
 
 		/// <summary>
