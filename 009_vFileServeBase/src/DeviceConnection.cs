@@ -138,7 +138,17 @@ namespace vFileServeBase
 					_connectionState = ConnectionState.CONNECTION_PENDING;
 					// The first message must be SLCT carrying the session identifier; anything
 					// else ends the connection.
-					Message message = new Message(ConnectionSocket);
+					Message message;
+					try
+					{
+						message = new Message(ConnectionSocket);
+					}
+					catch(Exception e)
+					{
+						AddLogMessage(MessageEntry.MessageType.Error, $"Connection lost: " + e.Message);
+						Stop();
+						return;
+					}
 					if(message.Type.StringValue != "SLCT")
 					{
 						AddLogMessage(MessageEntry.MessageType.Error, "Device did not specify which connection it wants.");
