@@ -190,6 +190,8 @@ namespace vFileServeBase
 
         private void dataGridView_Devices_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
+            if (e.RowIndex < 0 || e.RowIndex >= _deviceManager.Devices.Count)
+                return;
             _deviceManager.Devices[e.RowIndex].AdjustStyle(e.CellStyle);
         }
 
