@@ -56,7 +56,8 @@ namespace ManagedFramework
       {
         VisObject3D_cl* pParentO3D = (VisObject3D_cl*)pParent.GetObject3D();
 
-        VisObject3D_cl_AddChild_cl(pO3D, pParentO3D);
+        if (pParentO3D != null)
+          VisObject3D_cl_AddChild_cl(pParentO3D, pO3D);
       }
     }
 

@@ -185,13 +185,11 @@ namespace ManagedFramework
       return &p->m_Components;
     }
 
-    internal static void VisObject3D_cl_AddChild_cl(VisObject3D_cl* pChild, VisObject3D_cl* pParent)
+    internal static void VisObject3D_cl_AddChild_cl(VisObject3D_cl* pParent, VisObject3D_cl* pChild)
     {
-      if (pChild->m_pParent != null)
-        pChild->m_pParent->m_iChildCount--;
+      VisObject3D_cl_RemoveFromParent(pChild);
       pChild->m_pParent = pParent;
-      if (pParent != null)
-        pParent->m_iChildCount++;
+      pParent->m_iChildCount++;
     }
 
     internal static VisObject3D_cl* VisObject3D_cl_GetParent(VisObject3D_cl* p)
@@ -201,7 +199,9 @@ namespace ManagedFramework
 
     internal static void VisObject3D_cl_RemoveFromParent(VisObject3D_cl* p)
     {
-      VisObject3D_cl_AddChild_cl(p, null);
+      if (p->m_pParent != null)
+        p->m_pParent->m_iChildCount--;
+      p->m_pParent = null;
     }
 
     internal static void VisObject3D_cl_RecomputeVisibilityRecursive(VisObject3D_cl* p)
