@@ -208,7 +208,6 @@ namespace ManagedFramework.Tests
     {
       VBaseMesh* pMesh = EngineStandIn.New<VBaseMesh>();
       VisionBaseMeshMaterialProvider owner = new VisionBaseMeshMaterialProvider(pMesh);
-      owner.m_pBaseMesh = pMesh;
       Assert.AreEqual("Meshes", owner.CategoryName);
 
       CustomMaterialSetProvider set = new CustomMaterialSetProvider(owner, "Variant");

@@ -16,8 +16,8 @@ namespace ManagedFramework {
         public uint m_uiAssetLookupHash;
 
         /// <summary>
-        /// The mesh pointer is only read for the file name; m_pBaseMesh is left null, so members
-        /// that dereference it need it assigned afterwards.
+        /// The mesh pointer is read for the file name and kept in m_pBaseMesh for members
+        /// that dereference it.
         /// </summary>
         public unsafe VisionBaseMeshMaterialProvider(VBaseMesh* pMesh) : base(ConversionUtils.VStringToString(pMesh->FileName))
         {
@@ -25,7 +25,7 @@ namespace ManagedFramework {
             try
             {
                 m_sMeshFileName = ConversionUtils.VStringToString(((VManagedResource*)pMesh)->FileName);
-                m_pBaseMesh = null;
+                m_pBaseMesh = pMesh;
                 m_TimeStamp = new DateTime();
 
                 m_uiAssetLookupHash = 0;
