@@ -34,6 +34,11 @@ namespace NodeSystem.Model
 		/// both so they stay in step.
 		/// </summary>
 		private List<KeyValuePair<NodePin,NodePin>> _AllConnectionsInOrder;
+
+		/// <summary>
+		/// Nodes whose touch is currently being passed downstream.
+		/// </summary>
+		private HashSet<Node> _NodesBeingTouched = new HashSet<Node>();
 		#endregion
 
 		#region Events And Handlers
@@ -532,37 +537,43 @@ namespace NodeSystem.Model
 		void Node_OnTouched(Node Node)
 		{
 			
-			if (Node == null)
+			if (Node == null || _NodesBeingTouched.Contains(Node))
 			{
 
 				return;
 
 			}
 
-			foreach (NodePin Pin in Node.Pins)
+			_NodesBeingTouched.Add(Node);
+
+			try
 			{
 
-				if (Pin.IsOutput)
+				foreach (NodePin Pin in Node.Pins)
 				{
 
-					// Each output touches only the owner of the first input it feeds, and only if
-					// it feeds one. Touch raises this handler again downstream, so the change
-					// spreads along the chain; a cycle would recurse without end.
-					foreach (KeyValuePair<NodePin,NodePin> Pair in _AllConnections)
+					if (Pin.IsOutput)
 					{
 
-						if (Pair.Value == Pin)
+						// Each output touches the owner of every input it feeds. Touch raises this
+						// handler again downstream, so the change spreads along the chain; a node
+						// already being passed on is skipped, so a cycle ends.
+						foreach (NodePin Input in GetInputPinsByOutputPin(Pin))
 						{
 
-							Pair.Key.Owner.Touch();
-							
-							break;
-						
+							Input.Owner.Touch();
+
 						}
 
 					}
 
 				}
+
+			}
+			finally
+			{
+
+				_NodesBeingTouched.Remove(Node);
 
 			}
 		}
