@@ -92,7 +92,11 @@ namespace NodeSystem.View
                 }
                 // DoDragDrop blocks until the drag ends, so the DragAndDrop(false) notice always
                 // comes before any drop target sees the data.
-                this.DoDragDrop(this, DragDropEffects.Link);
+                DragDropEffects _Result = this.DoDragDrop(this, DragDropEffects.Link);
+                if (_Result == DragDropEffects.None && this.DragAndDrop != null)
+                {
+                    this.DragAndDrop(this, true);
+                }
             }
             base.OnMouseDown(e);
         }
