@@ -116,7 +116,8 @@ namespace DebugBridgeInterface
 			public void DataReceivedHandler( object sender, DataReceivedEventArgs e )
 			{
 				if ( !string.IsNullOrEmpty( e.Data ) )
-					_Output.Add( e.Data );
+					lock ( _Output )
+						_Output.Add( e.Data );
 			}
 		}
 
