@@ -294,6 +294,7 @@ namespace Speedtree5EditorPlugin
 			set
 			{
 				_instances = value;
+				_sortedByModel = null;
 				UpdateInstances();
 			}
 		}
