@@ -38,6 +38,12 @@ namespace StrXls2Xml {
 				// Any failure stops all remaining arguments and is shown in a message box, not
 				// written to the console.
 				Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly);
+			} finally {
+				if ( ApplicationValue != null ) {
+					ApplicationValue.DisplayAlerts = false;
+					ApplicationValue.Quit();
+					ApplicationValue = null;
+				}
 			}
 		}
 		
@@ -73,9 +79,9 @@ namespace StrXls2Xml {
 			reader.ReadStartElement("resources");
 			reader.MoveToElement();
 			// This skips forward until a node with attributes is reached, meaning the first entry
-			// or level element. It stops early if the reader cannot resolve entities.
+			// or level element. It stops early at the end of input or if the reader cannot resolve entities.
 			while ( ! reader.HasAttributes ) {
-				if ( ! reader.CanResolveEntity ) {
+				if ( reader.EOF || ! reader.CanResolveEntity ) {
 					break;
 				}
 				reader.Skip();
@@ -278,8 +284,12 @@ namespace StrXls2Xml {
 		}
 		public static void ExportToXls(string Path, StringResource[] Data) {
 			var ANewBook = Application.Workbooks.Add(System.Reflection.Missing.Value);
-			((Microsoft.Office.Interop.Excel._Worksheet)ANewBook.Worksheets[3]).Delete();
-			((Microsoft.Office.Interop.Excel._Worksheet)ANewBook.Worksheets[2]).Delete();
+			if ( ANewBook.Worksheets.Count >= 3 ) {
+				((Microsoft.Office.Interop.Excel._Worksheet)ANewBook.Worksheets[3]).Delete();
+			}
+			if ( ANewBook.Worksheets.Count >= 2 ) {
+				((Microsoft.Office.Interop.Excel._Worksheet)ANewBook.Worksheets[2]).Delete();
+			}
 			var ANewSheet = (Microsoft.Office.Interop.Excel.Worksheet)ANewBook.Worksheets[1];
 			ANewSheet.Name = "Sheet";
 			((Microsoft.Office.Interop.Excel.Range)ANewSheet.Columns[1, System.Reflection.Missing.Value]).ColumnWidth = 2;

@@ -10,5 +10,10 @@ namespace Microsoft.Office.Interop.Excel {
 		public Workbooks Workbooks {
 			get { return _workbooks; }
 		}
+		/// Whether quitting asks about unsaved workbooks; this stand-in never asks.
+		public bool DisplayAlerts { get; set; }
+		/// Ends the application; here nothing runs beside the calling program.
+		public void Quit() {
+		}
 	}
 }

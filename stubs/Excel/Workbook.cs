@@ -30,6 +30,9 @@ namespace Microsoft.Office.Interop.Excel {
 		internal Sheets(IWorkbook book) {
 			_book = book;
 		}
+		public int Count {
+			get { return _book.NumberOfSheets; }
+		}
 		public object this[object Index] {
 			get { return new Worksheet(_book.GetSheetAt(System.Convert.ToInt32(Index) - 1)); }
 		}

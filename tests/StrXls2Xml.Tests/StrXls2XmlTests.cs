@@ -110,6 +110,17 @@ namespace StrXls2Xml.Tests
         }
 
         [Test]
+        public void MainNamed2XlsTurnsXmlWithoutEntriesIntoAnEmptySheet()
+        {
+            File.WriteAllText(Path.Combine(_Dir, "empty.en"), "<resources lang=\"en\" name=\"empty.en\">\n</resources>\n");
+
+            Start("StrXls2Xml2Xls.exe", "empty.en");
+
+            using (var stream = File.OpenRead(Path.Combine(_Dir, "empty.xls")))
+                Assert.AreEqual(0, new HSSFWorkbook(stream).GetSheetAt(0).PhysicalNumberOfRows);
+        }
+
+        [Test]
         public void FirstRowWithoutIdEndsTheSheet()
         {
             string path = WriteXls("gap.xls",
