@@ -88,11 +88,25 @@ namespace vFileServe.Tests
         }
 
         [Test]
-        public void MessageInputStream_NegativeSizeIsRejected()
+        public void MessageInputStream_NegativeOrOversizedSizeIsRejected()
         {
             byte[] bytes = Frame("FGET", new byte[0]);
             bytes[4] = 0xFF;
             Assert.Throws<InvalidDataException>(() => new MessageInputStream().Write(bytes, 0, bytes.Length));
+            // 64 KiB + 1 could never be held by the input buffer.
+            bytes[4] = 0;
+            bytes[5] = 1;
+            bytes[7] = 1;
+            Assert.Throws<InvalidDataException>(() => new MessageInputStream().Write(bytes, 0, bytes.Length));
+        }
+
+        [Test]
+        public void MessageContent_NegativeBlobSizeFails()
+        {
+            var writer = new MessageContentWriter();
+            writer.WriteInt(-4);
+            byte[] blob = null;
+            Assert.IsFalse(new MessageContentReader(new Message(new MessageType("TEST"), writer.Content)).ReadBinaryBlob(ref blob));
         }
 
         [Test]
