@@ -91,23 +91,28 @@ namespace NodeSystem.Tests
         }
 
         [Test]
-        public void TouchIsPassedDownstream()
+        public void TouchIsPassedToEveryNodeDownstreamAndEndsInALoop()
         {
             Graph graph = new Graph();
             Node first = NewNode();
             Node second = NewNode();
+            Node third = NewNode();
             Node unconnected = NewNode();
-            foreach (Node node in new[] { first, second, unconnected })
+            foreach (Node node in new[] { first, second, third, unconnected })
             {
                 graph.AddNode(node);
                 node.Touched = false;
             }
-            graph.ConnectPins(Pin(graph, first, "O", false, "float"), Pin(graph, second, "I", true, "float"));
+            NodePin output = Pin(graph, first, "O", false, "float");
+            Assert.IsTrue(graph.ConnectPins(output, Pin(graph, second, "I", true, "float")));
+            Assert.IsTrue(graph.ConnectPins(output, Pin(graph, third, "I", true, "float")));
+            Assert.IsTrue(graph.ConnectPins(Pin(graph, third, "O", false, "float"), Pin(graph, first, "I", true, "float")));
 
             first.Touch();
 
             Assert.IsTrue(first.Touched);
             Assert.IsTrue(second.Touched);
+            Assert.IsTrue(third.Touched);
             Assert.IsFalse(unconnected.Touched);
         }
     }
