@@ -218,11 +218,15 @@ namespace VisualShaderEditor.Tests
         }
 
         [Test]
-        public void ClosingTheSceneAsksToSaveADirtyShader()
+        public void ClosingTheSceneAsksToSaveADirtyShaderAndCancelKeepsIt()
         {
             NewShader("Prompted");
             Add("Color");
             Assert.That(Controller.Dirty, Is.True);
+            EditorManager.SilentModeDialogResult = DialogResult.Cancel;
+            Assert.That(EditorManager.CloseScene(), Is.False);
+            Assert.That(Controller.Dirty, Is.True);
+            Assert.That(EditorPlugin.Instance.Graph.Nodes.Count, Is.EqualTo(1));
             EditorManager.SilentModeDialogResult = DialogResult.Yes;
 
             Assert.That(EditorManager.CloseScene(), Is.True);
