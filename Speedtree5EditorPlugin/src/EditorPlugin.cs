@@ -32,8 +32,7 @@ namespace Speedtree5EditorPlugin
 			{
 				new SpeedTree5GroupCreator()
 			};
-			IShapeCreatorPlugin[] array = this.creators;
-			foreach (IShapeCreatorPlugin plugin in array)
+			foreach (IShapeCreatorPlugin plugin in this.creators)
 			{
 				EditorManager.ShapeCreatorPlugins.Add(plugin);
 			}
@@ -42,8 +41,7 @@ namespace Speedtree5EditorPlugin
 
 		public override bool DeInitPluginModule()
 		{
-			IShapeCreatorPlugin[] array = this.creators;
-			foreach (IShapeCreatorPlugin plugin in array)
+			foreach (IShapeCreatorPlugin plugin in this.creators)
 			{
 				EditorManager.ShapeCreatorPlugins.Remove(plugin);
 			}

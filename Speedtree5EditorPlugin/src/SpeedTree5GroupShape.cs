@@ -308,8 +308,7 @@ namespace Speedtree5EditorPlugin
 					SpeedtreeInstance[] instances = Instances;
 					int modelCount = GetModelCount();
 					_sortedByModel = new ArrayList[modelCount];
-					SpeedtreeInstance[] array = instances;
-					foreach (SpeedtreeInstance speedtreeInstance in array)
+					foreach (SpeedtreeInstance speedtreeInstance in instances)
 					{
 						// Each seed maps to a model entry, and the instance falls into the bucket
 						// at that entry's Index; entries with no filename leave the instance in no
@@ -504,11 +503,9 @@ namespace Speedtree5EditorPlugin
 				sel = Instances;
 			}
 			ArrayList arrayList = new ArrayList(100);
-			SpeedtreeInstance[] array = sel;
-			foreach (SpeedtreeInstance speedtreeInstance in array)
+			foreach (SpeedtreeInstance speedtreeInstance in sel)
 			{
-				SpeedtreeInstance[] array2 = sel;
-				foreach (SpeedtreeInstance speedtreeInstance2 in array2)
+				foreach (SpeedtreeInstance speedtreeInstance2 in sel)
 				{
 					// An instance already marked for removal is neither checked nor used for
 					// checks, so of two overlapping trees only the second in the pair is removed.

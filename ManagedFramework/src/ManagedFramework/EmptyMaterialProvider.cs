@@ -31,8 +31,7 @@ namespace ManagedFramework {
         {
             get
             {
-                string text = "<no mesh selected>";
-                return text;
+                return "<no mesh selected>";
             }
         }
 
