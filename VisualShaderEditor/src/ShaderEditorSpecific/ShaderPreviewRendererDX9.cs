@@ -273,13 +273,11 @@ namespace VisualShaderEditor.ShaderEditorSpecific
                     }
                     else
                     {
-                        _IsRendering = false;
                         return;
                     }
                 }
                 else
                 {
-                    _IsRendering = false;
 					
                     return;
                 }                
@@ -445,7 +443,6 @@ namespace VisualShaderEditor.ShaderEditorSpecific
                     target.Dispose();
                     target = null;
 					
-                    _IsRendering = false;
 
                     return;
                 }
