@@ -53,6 +53,19 @@ namespace NodeSystem.Tests
         }
 
         [Test]
+        public void ACopiedPinKeepsItsOwnValidTypes()
+        {
+            NodePin original = new NodePin("In", true);
+            original.AddValidType("float");
+            NodePin copy = new NodePin(original);
+            copy.AddValidType("float4");
+            original.AddValidType("float2");
+
+            Assert.That(original.ValidTypes, Is.EqualTo(new[] { "float", "float2" }));
+            Assert.That(copy.ValidTypes, Is.EqualTo(new[] { "float", "float4" }));
+        }
+
+        [Test]
         public void RefusesConnectionsOfOneDirectionDuplicatesAndForeignTypes()
         {
             Graph graph = new Graph();

@@ -47,9 +47,7 @@ namespace NodeSystem.Model
 
 			_Name = Other.Name;
 			_IsInput = Other.IsInput;
-			// The copy shares the original's valid type list rather than copying it, so
-			// AddValidType on either pin affects both until one of them gets a new list.
-			_ValidTypes = Other._ValidTypes;
+			_ValidTypes = new List<string>(Other._ValidTypes);
 			// A copy always gets a new GUID; OverrideGUID can set it back when needed.
 			_GUID = Guid.NewGuid();
 			_CurrentType = Other._CurrentType;
