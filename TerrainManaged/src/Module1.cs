@@ -804,7 +804,11 @@ internal static unsafe partial class Module1
 
     internal static void AddDensityChannel(DensityChannelList* self, VDecorationDensityChannel* pElement)
     {
-        RemoveDensityChannelAt(self, IndexOfDensityChannel(self, pElement));
+        AddRef((VRefCounter*)pElement);
+        // The array is grown to hold one more channel, which is then stored after the last one.
+        *(int*)((int)self + 8) = (int)GetArrayElementPointer((void**)*(int*)((int)self + 8), (int*)((int)self + 4), *(int*)self + 1);
+        ((VDecorationDensityChannel**)*(int*)((int)self + 8))[*(int*)self] = pElement;
+        *(int*)self = *(int*)self + 1;
     }
 
     internal static VTextureWeightmapChannelResource* GetWeightmapChannelResource(WeightmapChannelPtr* self)
