@@ -48,6 +48,11 @@ namespace VisualShaderEditor.Tests
             Assert.That(Controller.ShaderLibrary.Filename, Is.EqualTo("Library.ShaderLib"));
             Assert.That(EditorPlugin.Instance.Graph.Nodes.Count, Is.EqualTo(2));
             Assert.That(EditorPlugin.Instance.Graph.Connections.Count, Is.EqualTo(1));
+
+            Controller.Close();
+            string loose = Path.Combine(ProjectDir, "Loose.vsx");
+            File.Copy(Path.Combine(Controller.GetDataDirectory(), "Templates", "empty.vsx"), loose);
+            Assert.That(() => Controller.LoadFromFile(loose), Throws.Exception.With.Message.Contains("no shader library"));
         }
 
         [Test]

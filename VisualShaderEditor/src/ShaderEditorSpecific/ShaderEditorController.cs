@@ -1676,6 +1676,10 @@ namespace VisualShaderEditor.ShaderEditorSpecific
 			// Create a dummy effect container
 			if (_CurrentShaderEffect==null)
 			{
+				// A file that names no library joins the open one; with none open it cannot load.
+				if (this.ShaderLibrary==null)
+					throw new Exception("The shader names no shader library and none is open!");
+
 				ShaderEffect sheff=new ShaderEffect(EffectName);
 				
 				// Create a dummy technique
